@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UnlockSpeedRun : CtrlFinite {
+    
+    public UnlockSpeedRun():base(){}
+
+
+	public override void started () {
+        AchievementController.getInstance().achievementSpeedRun.gameFinished();
+        finish();
+	}
+	
+	public override void ticked () {
+	}
+}

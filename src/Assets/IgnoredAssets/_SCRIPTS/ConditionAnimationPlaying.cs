@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ConditionAnimationPlaying : ConditionItem {
+	public AnimationClip clip;
+    public Animation animationComponent;
+	
+	internal override bool check() {
+		if (animationComponent.animation.clip.name.Equals(clip.name))
+			return true;
+		return false;
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class CtrlFiniteUnwear : CtrlFinite {
+    public bool seekPlayerCostume = false;
+    public CharacterCostume costume;
+
+    public string itemId = string.Empty;
+
+    public void Start() {
+        costume = Manager.player.GetComponent<CharacterCostume>();
+    }
+
+    public override void started() {
+        if (costume != null) {
+            costume.unwearPart(itemId);
+        } else {
+            Manager.logger.error("costume component not found!", this);
+        }
+        finish();
+
+    }
+
+    public override void ticked() { }
+}

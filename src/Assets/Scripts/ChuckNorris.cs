@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+
+
+public static class ChuckNorris
+{
+    public static void makeItWork()
+    {
+        return;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StopParticles : CtrlFinite {
+	public ParticleSystem myParticleSystem;
+
+	public override void started() {
+		myParticleSystem.Stop();
+		finish();
+	}
+
+	public override void ticked() {
+		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+public class CtrlFiniteUnlockKeyhole : CtrlFinite
+{
+    public override void ticked()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class CtrlPopup : CtrlBase {
+	
+	public CtrlPopup() {
+	}
+	
+	public void Start() {
+		Manager.popupController = this;
+	}
+	
+	public override void ticked() {
+	}
+}

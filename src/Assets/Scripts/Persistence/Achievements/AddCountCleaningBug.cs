@@ -1,0 +1,9 @@
+public class AddCountCleaningBug : CtrlFinite {
+
+	public override void started() {
+		AchievementController.getInstance().achievementCleaningBug.addCount();
+		finish();
+	}
+
+	public override void ticked() {}
+}

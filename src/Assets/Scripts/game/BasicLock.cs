@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class BasicLock : ILock {
+
+	private bool _locked;
+
+	public BasicLock () {}
+
+	public void setLocked (bool val) {
+		_locked = val;
+	}
+
+	public bool getLocked () {
+		return _locked;
+	}
+
+}

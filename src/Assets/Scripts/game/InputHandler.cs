@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class InputHandler : NonMonoBehaviour {
+
+	public InputHandler () {}
+
+	public override void init () {
+		base.init ();
+	}	
+	
+	public void computeInputs () {
+			
+	}
+}

@@ -1,0 +1,5 @@
+public class BasicSelector<T> : Selector<T> where T : ISelectable {
+	
+	public BasicSelector() {
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SubMenu : MonoBehaviour {
+	
+	public List<UIElement> childUIElements = new List<UIElement>();
+	
+	public SubMenu() {
+	}
+	
+	public List<UIElement> getSelectablesElements()
+	    {
+		return childUIElements;
+	}
+}

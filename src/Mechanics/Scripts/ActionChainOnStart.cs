@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ActionChainOnStart : MonoBehaviour
+{
+    public CtrlFinite actionChain;
+    private bool _done;
+
+    public ActionChainOnStart()
+    {
+    }
+
+    public void Start()
+    {
+        if (!this._done)
+        {
+            Manager.hookTriggerController(this.actionChain);
+            this._done = true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TypedSound
+{
+    public SoundElement sound;
+    public SoundScapeType type;
+}

@@ -1,0 +1,6 @@
+public class BasicPanel : CtrlPanel
+{
+    public BasicPanel()
+    {
+    }
+}
