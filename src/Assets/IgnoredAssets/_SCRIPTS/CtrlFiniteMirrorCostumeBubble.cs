@@ -57,7 +57,7 @@ public class CtrlFiniteMirrorCostumeBubble : CtrlFinite {
                 contentImages.Add("Antlike_unequal_T");
             }
 
-            mirrorBubble = new Bubble("SB_Thinking", contentImages.ToArray());
+            mirrorBubble = new Bubble("SB_Thinking", contentImages.ToArray(), 0);
             mirrorBubble.imageLayerCount = contentImages.Count;
 
             bubbleID = speaker.say(mirrorBubble, duration);

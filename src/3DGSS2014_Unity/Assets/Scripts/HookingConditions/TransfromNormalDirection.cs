@@ -1,0 +1,1 @@
+public enum TransfromNormalDirection { UP, DOWN, LEFT, RIGHT, FORWARD, BACK }

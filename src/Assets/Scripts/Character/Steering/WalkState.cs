@@ -1,0 +1,1 @@
+public enum WalkState { NONE, WALK, WALKUP, WALKDOWN }

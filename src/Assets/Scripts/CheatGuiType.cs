@@ -1,0 +1,1 @@
+public enum CheatGuiType { TELEPORT, ITEM, OTHER }

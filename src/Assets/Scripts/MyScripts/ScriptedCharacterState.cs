@@ -1,0 +1,1 @@
+public enum ScriptedCharacterState { INIT, INIT_NEXT_SECTIONS, LOOKING_FOR_WAYPOINT, PROCESS_WAYPOINT, END }

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface ISelectable {
+	Vector3 getScreenPosition();
+}

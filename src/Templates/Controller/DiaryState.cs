@@ -1,0 +1,1 @@
+public enum DiaryState { CLOSED, OPENING, OPEN, CLOSING }

@@ -1,0 +1,1 @@
+public enum TargetState { UNKNOWN, DANGER, CATCHED }

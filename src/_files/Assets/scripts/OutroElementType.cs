@@ -1,0 +1,1 @@
+public enum OutroElementType { NORMAL, SUBTITLE, COMPANY }
