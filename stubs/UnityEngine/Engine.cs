@@ -90,9 +90,12 @@ namespace UnityEngine {
 			finally { constructing = previous; }
 		}
 
+		static readonly Stack<Type> adding = new Stack<Type> ();
 		internal static Component addComponent (GameObject go, Type type) {
+			adding.Push (type);
 			foreach (RequireComponent r in type.GetCustomAttributes (typeof (RequireComponent), true))
-				if (!go.components.Any (c => r.type.IsInstanceOfType (c))) addComponent (go, r.type);
+				if (!adding.Any (t => r.type.IsAssignableFrom (t)) && !go.components.Any (c => r.type.IsInstanceOfType (c))) addComponent (go, r.type);
+			adding.Pop ();
 			var comp = construct (type, go);
 			if (comp is MonoBehaviour) fillSerialized (comp, 0);
 			go.components.Add (comp);

@@ -1,0 +1,228 @@
+// The boot scene, built out of the game's own components with plain values: what Unity's scene file would hold.
+// The host starts it; the tests build it too.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using UnityEngine;
+
+public static class BootScene {
+
+	/// Clears the engine and the game's static state, then builds the boot scene (Awake runs once it all stands).
+	public static void Build (string dataPath) {
+		Engine.Reset ();
+		resetStatics ();
+		Application.dataPath = dataPath;
+		Engine.BeginScene ();
+		build ();
+		Engine.EndScene ();
+	}
+
+	// the game keeps its hub and singletons in static fields: a new scene starts them afresh, as a new player process would
+	static void resetStatics () {
+		foreach (var type in typeof (Manager).Assembly.GetTypes ().Where (t => !t.IsGenericTypeDefinition))
+			foreach (var f in type.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsValueType) continue;
+				object value = f.GetValue (null);
+				if (typeof (Delegate).IsAssignableFrom (f.FieldType))
+					f.SetValue (null, type.GetEvent (f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) == null ? null : nothing (f.FieldType));
+				else if (value is IList list) list.Clear ();
+				else if (value != null && !(value is UnityEngine.Object) && value.GetType ().GetConstructor (Type.EmptyTypes) != null)
+					f.SetValue (null, Activator.CreateInstance (value.GetType ()));
+				else f.SetValue (null, null);
+			}
+		Manager.state = Gamestate.START;
+		Manager.previousState = Gamestate.PAUSE;
+		typeof (Menu).GetField ("menuState", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, Menustate.INTRO);
+	}
+	static Delegate nothing (Type type) {
+		var ps = type.GetMethod ("Invoke").GetParameters ().Select (p => Expression.Parameter (p.ParameterType)).ToArray ();
+		return Expression.Lambda (type, Expression.Empty (), ps).Compile ();
+	}
+
+	static readonly System.Collections.Generic.List<GameObject> roots = new System.Collections.Generic.List<GameObject> ();
+
+	static GameObject obj (string name, GameObject parent = null, string tag = null) {
+		var go = new GameObject (name);
+		if (parent == null) roots.Add (go);
+		if (parent != null) go.transform.parent = parent.transform;
+		if (tag != null) go.tag = tag;
+		return go;
+	}
+	static T add<T> (GameObject go) where T : Component { return go.AddComponent<T> (); }
+	static T child<T> (GameObject parent, string name) where T : Component { return add<T> (obj (name, parent)); }
+
+	static void build () {
+		roots.Clear ();
+		// the licence check first: its Start must run before Gameloop's first look at it
+		var activation = add<OnlineActivation> (obj ("OnlineActivation"));
+		activation.activationContainer = obj ("ActivationContainer", activation.gameObject);
+		activation.nameMesh = child<tk2dTextMesh> (activation.gameObject, "UserName");
+
+		obj ("MainContainer", null, "MainContainer");
+		var audio = add<AudioController> (obj ("AudioController"));
+		foreach (var category in new[] { "Music", "Interaction", "Jim", "Ambient", "Menu" })
+			audio.AudioCategories.Add (new AudioCategory { Name = category });
+
+		// the player
+		var playerObject = obj ("Player", null, "Player");
+		add<Animation> (playerObject);
+		add<HeadLookController> (playerObject);
+		var speaker = add<Speaker> (playerObject);
+		speaker.headbone = obj ("Head", playerObject).transform;
+		speaker.headbone.localPosition = new Vector3 (0, 0.5f, 0);
+		var player = add<Player> (playerObject);
+		player.interactionCollider = add<BoxCollider> (playerObject);
+		var walker = add<Walker> (playerObject);
+		walker.lookRotationTransform = obj ("Look", playerObject).transform;
+		add<CtrlPlayerMovement> (playerObject);
+		add<CtrlPerception> (playerObject);
+		add<PerceptionHotspot> (playerObject);
+		add<PerceptionInteraction> (playerObject);
+
+		// the cameras
+		var mainCamera = obj ("MainCamera", null, "MainCamera");
+		add<Camera> (mainCamera);
+		add<Cam> (mainCamera);
+		add<CtrlPlayerCamera> (mainCamera);
+		var guiCameraObject = obj ("GUICamera");
+		var guiCam = add<Camera> (guiCameraObject);
+		guiCam.orthographic = true;
+		guiCameraObject.transform.position = new Vector3 (0, 0, -10);
+		var guiCamera = add<GUICamera> (guiCameraObject);
+		foreach (var field in typeof (GUICamera).GetFields ().Where (f => f.FieldType == typeof (Cutscene) && f.Name != "activeTransition"))
+			field.SetValue (guiCamera, child<Cutscene> (guiCameraObject, field.Name));
+		guiCamera.transitionGameTarget = obj ("GameTarget", guiCameraObject).transform;
+		guiCamera.transitionGameTargetPos_169 = obj ("GameTarget169", guiCameraObject).transform;
+		guiCamera.transitionGameTargetPos_43 = obj ("GameTarget43", guiCameraObject).transform;
+		add<CtrlGUICamera> (guiCameraObject);
+
+		// the menu
+		var menuObject = obj ("Menu");
+		var menu = add<Menu> (menuObject);
+		foreach (var field in typeof (Menu).GetFields ().Where (f => f.FieldType == typeof (SubMenu)))
+			field.SetValue (menu, child<SubMenu> (menuObject, field.Name));
+		menu.menuBackground = obj ("MenuBackground", menuObject);
+		menu.cutscenePlaceholder = obj ("CutscenePlaceholder", menuObject);
+		menu.renderTextureContainer = obj ("RenderTextureContainer", menuObject);
+		var renderCamera = add<Camera> (obj ("RenderCamera", mainCamera));
+		menu.renderTexture169 = renderImage ("RenderTexture169", menu.renderTextureContainer, renderCamera, 16, 9);
+		menu.renderTexture43 = renderImage ("RenderTexture43", menu.renderTextureContainer, renderCamera, 4, 3);
+		menu.renderTexture = menu.renderTexture169;
+		menu.panelImage_16_9 = obj ("PanelImage169", menuObject);
+		menu.panelImage_4_3 = obj ("PanelImage43", menuObject);
+		add<MenuSaveLoad> (menuObject);
+		var howTo = add<MenuHowTo> (menuObject);
+		howTo.howToPageArray = Enumerable.Range (1, 3).Select (i => obj ("page" + i, menu.howToMenuContainer.gameObject)).ToArray ();
+		howTo.arrowLeft = obj ("arrowLeft", menu.howToMenuContainer.gameObject);
+		howTo.arrowRight = obj ("arrowRight", menu.howToMenuContainer.gameObject);
+		var popups = add<PopupFactory> (obj ("PopupFactory"));
+		popups.popupButton = button ("PopupButton", popups.gameObject, "", "");
+		popups.popupButton.gameObject.SetActive (false);
+		popups.msgPopup = child<MsgPopup> (popups.gameObject, "MsgPopup");
+		popups.msgPopup.textMesh = child<tk2dTextMesh> (popups.msgPopup.gameObject, "text");
+		popups.paginationPopup = child<PaginationPopup> (popups.gameObject, "PaginationPopup");
+		popups.paginationPopup.paginationText = child<tk2dTextMesh> (popups.paginationPopup.gameObject, "pages");
+		popups.paginationPopup.nextArrow = child<tk2dSprite> (popups.paginationPopup.gameObject, "next");
+		popups.paginationPopup.prevArrow = child<tk2dSprite> (popups.paginationPopup.gameObject, "prev");
+
+		var cutscenes = add<CutscenePlayer> (obj ("CutscenePlayer"));
+		cutscenes.cutsceneRoot = obj ("CutsceneRoot", cutscenes.gameObject).transform;
+		cutscenes.cutsceneRootPos43 = obj ("CutsceneRoot43", cutscenes.gameObject).transform;
+		cutscenes.cutsceneRootPos169 = obj ("CutsceneRoot169", cutscenes.gameObject).transform;
+		cutscenes.skipImage1 = obj ("Skip1", cutscenes.gameObject);
+		cutscenes.skipImage2 = obj ("Skip2", cutscenes.gameObject);
+		// Gameloop's Awake sets up the subsystems; its settings reach the menu, the GUI camera and the cutscene player
+		add<Gameloop> (obj ("Gameloop"));
+
+		// user interface and input
+		var ui = obj ("UI");
+		add<CtrlUI> (ui);
+		var mouse = child<MouseDisplay> (ui, "MouseDisplay");
+		mouse.cursorAnimations = add<tk2dAnimatedSprite> (mouse.gameObject);
+		add<MeshRenderer> (mouse.gameObject);
+		ui.GetComponent<CtrlUI> ().mouseDisplayController = add<CtrlMouseDisplay> (mouse.gameObject);
+		ui.GetComponent<CtrlUI> ().mouseDisplayController.mouseDisplayComponent = mouse;
+		var input = obj ("Input");
+		add<CtrlInputMediator> (input);
+		add<InputReceiverKeyboard> (input);
+		var look = add<CtrlLookForInputController> (input);
+		add<InputReceiverGamepad> (input).lookForInputController = look;
+		look.controllerToggle = toggle ("controllerToggle", menu.optionsMenuContainer.gameObject, "controller");
+
+		add<SceneLoader> (obj ("SceneLoader"));
+		var saving = add<SaveGameData> (obj ("SaveGameData"));
+		saving.menuScreenshotCam = mainCamera.GetComponent<Camera> ();
+		var indexer = add<SaveObjectIndexer> (saving.gameObject);
+		indexer.indexerName = "main_indexer";
+		add<Preloader> (obj ("Preloader"));
+
+		// inventory, items, diary, bubbles, achievements
+		var inventoryObject = obj ("Inventory");
+		var inventory = add<Inventory> (inventoryObject);
+		inventory.items = obj ("Items", inventoryObject);
+		inventory.inventoryOpenPosition = obj ("OpenPosition").transform;
+		inventory.inventoryOpenFullPosition = obj ("OpenFullPosition").transform;
+		inventory.inventoryClosedPosition = obj ("ClosedPosition").transform;
+		inventory.inventoryCollider = add<BoxCollider> (inventoryObject);
+		inventory.inventoryToggle = child<SimpleButton> (inventoryObject, "InventoryToggle");
+		add<CtrlInventory> (inventoryObject);
+		add<ItemData> (obj ("ItemData"));
+		var diaryObject = obj ("Diary");
+		var diary = add<Diary> (diaryObject);
+		diary.toggleButton = child<SimpleButton> (diaryObject, "DiaryToggle");
+		diary.playerSymbolTransform = obj ("PlayerSymbol", diaryObject).transform;
+		diary.mapTransform = obj ("Map", diaryObject).transform;
+		add<CtrlDiary> (diaryObject);
+		add<CtrlSpeechBubbles> (obj ("SpeechBubbles"));
+		add<PlaythroughTracker> (obj ("PlaythroughTracker"));
+		add<AchievementController> (obj ("AchievementController"));
+
+		// leaves Menustate.INTRO for the main menu once the game is unlocked (the menu list ticks only from PAUSE on)
+		var toMain = add<ChangeMenustate> (obj ("IntroToMainMenu"));
+		toMain.targetState = Menustate.MAIN;
+		Manager.hookMenuTriggerController (toMain);
+
+		indexer.setSaveObjectData (saveObjects (roots));
+	}
+
+	/// The savable objects below these roots, each with a unique id from its object's path and its type, as the editor's indexer tool gave them.
+	public static System.Collections.Generic.List<SaveObject> saveObjects (System.Collections.Generic.IEnumerable<GameObject> under) {
+		return under.SelectMany (r => r.GetComponentsInChildren<MonoBehaviour> (true)).Where (m => m is ISavableObject)
+			.Select (m => new SaveObject { objectReference = m, uniqueId = path (m.transform) + ":" + m.GetType ().Name }).ToList ();
+	}
+	static string path (Transform t) { return t.parent == null ? t.name : path (t.parent) + "/" + t.name; }
+
+	static GameObject renderImage (string name, GameObject parent, Camera camera, int width, int height) {
+		var image = child<RenderImage> (parent, name);
+		image.cameraToRender = camera;
+		image.aspectRatio = new[] { width, height };
+		image.materialWithTheTexture = new Material ((Shader)null);
+		return image.gameObject;
+	}
+
+	static Button button (string name, GameObject parent, string function, string text) {
+		var go = obj (name, parent);
+		add<tk2dSprite> (go);
+		add<BoxCollider> (go);
+		var label = child<tk2dTextMesh> (go, "text");
+		label.text = text;
+		label.font = add<tk2dFontData> (label.gameObject);
+		child<tk2dSprite> (go, "img");
+		var b = add<Button> (go);
+		b.functionName = function;
+		return b;
+	}
+
+	static Toggle toggle (string name, GameObject parent, string function) {
+		var go = obj (name, parent);
+		add<tk2dSprite> (go);
+		add<BoxCollider> (go);
+		child<tk2dTextMesh> (go, "text");
+		child<tk2dSprite> (go, "img");
+		var t = add<Toggle> (go);
+		t.functionName = function;
+		return t;
+	}
+}
