@@ -46,12 +46,15 @@ public static class BootScene {
 	static GameObject obj (string name, GameObject parent = null, string tag = null) {
 		var go = new GameObject (name);
 		if (parent == null) roots.Add (go);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) { go.transform.parent = parent.transform; go.transform.localPosition = Vector3.zero; }
 		if (tag != null) go.tag = tag;
 		return go;
 	}
 	static T add<T> (GameObject go) where T : Component { return go.AddComponent<T> (); }
 	static T child<T> (GameObject parent, string name) where T : Component { return add<T> (obj (name, parent)); }
+
+	/// The GUI camera and everything it shows stand this high above the level, out of the player camera's way.
+	public const float GuiHeight = 1000;
 
 	static void build () {
 		roots.Clear ();
@@ -89,7 +92,7 @@ public static class BootScene {
 		var guiCameraObject = obj ("GUICamera");
 		var guiCam = add<Camera> (guiCameraObject);
 		guiCam.orthographic = true;
-		guiCameraObject.transform.position = new Vector3 (0, 0, -10);
+		guiCameraObject.transform.position = new Vector3 (0, GuiHeight, -10);
 		var guiCamera = add<GUICamera> (guiCameraObject);
 		foreach (var field in typeof (GUICamera).GetFields ().Where (f => f.FieldType == typeof (Cutscene) && f.Name != "activeTransition"))
 			field.SetValue (guiCamera, child<Cutscene> (guiCameraObject, field.Name));
@@ -100,7 +103,9 @@ public static class BootScene {
 
 		// the menu
 		var menuObject = obj ("Menu");
+		menuObject.transform.position = new Vector3 (0, GuiHeight, 0);
 		var menu = add<Menu> (menuObject);
+		menu.actionChainAfterIntro = add<CtrlFiniteSequence> (obj ("AfterIntro"));
 		foreach (var field in typeof (Menu).GetFields ().Where (f => f.FieldType == typeof (SubMenu)))
 			field.SetValue (menu, child<SubMenu> (menuObject, field.Name));
 		menu.menuBackground = obj ("MenuBackground", menuObject);
@@ -112,17 +117,57 @@ public static class BootScene {
 		menu.renderTexture = menu.renderTexture169;
 		menu.panelImage_16_9 = obj ("PanelImage169", menuObject);
 		menu.panelImage_4_3 = obj ("PanelImage43", menuObject);
-		add<MenuSaveLoad> (menuObject);
+		menuItems (menu.mainMenuContainer, menuObject, button ("start", "startGame", "menu_start"), button ("load", "openLoad", "menu_load"),
+			button ("options", "openOptions", "menu_options"), button ("howto", "openHowTo", "menu_howto"),
+			button ("achievements", "openAchivements", "menu_achievements"), button ("credits", "openCredits", "menu_credits"),
+			button ("quit", "quitGame", "menu_quit"));
+		add<Version> (obj ("Version", menu.mainMenuContainer.gameObject));
+		textMesh (menu.mainMenuContainer.transform.FindChild ("Version").gameObject, "text", "");
+		menuItems (menu.inGameMenuContainer, menuObject, button ("continue", "continueGame", "menu_continue"), button ("save", "openSave", "menu_save"),
+			button ("load", "openLoad", "menu_load"), button ("options", "openOptions", "menu_options"), button ("quit", "quitGame", "menu_quit"));
+		var controllerToggle = toggle ("controllerToggle");
+		menuItems (menu.optionsMenuContainer, menuObject, slider ("masterSlider"), slider ("musicSlider"), slider ("effectsSlider"),
+			toggle ("fullscreenToggle"), controllerToggle, toggle ("hotspotToggle"),
+			display (button ("resolution", "resolutionPopup", ""), "displayActiveResolution"),
+			display (button ("language", "languagePopup", ""), "displayActiveLanguage"),
+			display (button ("quality", "qualityPopup", ""), "displayActiveQuality"));
+		slotPage (menu.loadMenuContainer, menuObject, "loadSlot", 6);
+		slotPage (menu.saveMenuContainer, menuObject, "saveSlot", 5);
+		var credits = add<OutroBuilder> (menu.creditsMenuContainer.gameObject);
+		credits.titlePreset = preset ("titlePreset", menuObject);
+		credits.namePreset = preset ("namePreset", menuObject);
+		credits.companyPreset = preset ("companyPreset", menuObject);
+		credits.subTitlePreset = preset ("subTitlePreset", menuObject);
+		credits.textCurveTarget = obj ("textCurveTarget", menu.creditsMenuContainer.gameObject);
+		menuItems (menu.achivementsMenuContainer, menuObject);
 		var howTo = add<MenuHowTo> (menuObject);
 		howTo.howToPageArray = Enumerable.Range (1, 3).Select (i => obj ("page" + i, menu.howToMenuContainer.gameObject)).ToArray ();
 		howTo.arrowLeft = obj ("arrowLeft", menu.howToMenuContainer.gameObject);
 		howTo.arrowRight = obj ("arrowRight", menu.howToMenuContainer.gameObject);
-		var popups = add<PopupFactory> (obj ("PopupFactory"));
-		popups.popupButton = button ("PopupButton", popups.gameObject, "", "");
+		var fonts = add<FontManager> (obj ("FontManager"));
+		fonts.obdalorFonts = new[] { new ObdaLorFont { fontID = "default", fontDataFileName = "fonts/default" } };
+		var font = obj ("fonts/default");
+		add<tk2dFontData> (font);
+		font.SetActive (false);
+		Engine.resources["fonts/default"] = font;
+		var popups = add<PopupFactory> (obj ("PopupFactory", menuObject));
+		popups.popupButton = button ("PopupButton", "", "");
+		popups.popupButton.transform.parent = popups.transform;
+		popups.popupButton.transform.localPosition = Vector3.zero;
 		popups.popupButton.gameObject.SetActive (false);
 		popups.msgPopup = child<MsgPopup> (popups.gameObject, "MsgPopup");
-		popups.msgPopup.textMesh = child<tk2dTextMesh> (popups.msgPopup.gameObject, "text");
+		popups.msgPopup.textMesh = textMesh (popups.msgPopup.gameObject, "text", "");
+		foreach (var choice in new[] { "acceptPopup", "discardPopup" }) {
+			var b = target (button (choice, choice, ""), popups.msgPopup.gameObject, -1);
+			b.param = "";
+			b.transform.parent = popups.msgPopup.transform;
+			b.transform.localPosition = new Vector3 (choice == "acceptPopup" ? -2 : 2, -1, -0.1f);
+			popups.msgPopup.selecteableElements.Add (b);
+		}
+		popups.msgPopup.gameObject.SetActive (false);
 		popups.paginationPopup = child<PaginationPopup> (popups.gameObject, "PaginationPopup");
+		add<BoxCollider> (popups.paginationPopup.gameObject).size = new Vector3 (4, 6, 1);
+		popups.paginationPopup.gameObject.SetActive (false);
 		popups.paginationPopup.paginationText = child<tk2dTextMesh> (popups.paginationPopup.gameObject, "pages");
 		popups.paginationPopup.nextArrow = child<tk2dSprite> (popups.paginationPopup.gameObject, "next");
 		popups.paginationPopup.prevArrow = child<tk2dSprite> (popups.paginationPopup.gameObject, "prev");
@@ -149,7 +194,7 @@ public static class BootScene {
 		add<InputReceiverKeyboard> (input);
 		var look = add<CtrlLookForInputController> (input);
 		add<InputReceiverGamepad> (input).lookForInputController = look;
-		look.controllerToggle = toggle ("controllerToggle", menu.optionsMenuContainer.gameObject, "controller");
+		look.controllerToggle = controllerToggle;
 
 		add<SceneLoader> (obj ("SceneLoader"));
 		var saving = add<SaveGameData> (obj ("SaveGameData"));
@@ -189,7 +234,7 @@ public static class BootScene {
 
 	/// The savable objects below these roots, each with a unique id from its object's path and its type, as the editor's indexer tool gave them.
 	public static System.Collections.Generic.List<SaveObject> saveObjects (System.Collections.Generic.IEnumerable<GameObject> under) {
-		return under.SelectMany (r => r.GetComponentsInChildren<MonoBehaviour> (true)).Where (m => m is ISavableObject)
+		return under.Where (r => r.transform.parent == null).SelectMany (r => r.GetComponentsInChildren<MonoBehaviour> (true)).Where (m => m is ISavableObject)
 			.Select (m => new SaveObject { objectReference = m, uniqueId = path (m.transform) + ":" + m.GetType ().Name }).ToList ();
 	}
 	static string path (Transform t) { return t.parent == null ? t.name : path (t.parent) + "/" + t.name; }
@@ -202,27 +247,86 @@ public static class BootScene {
 		return image.gameObject;
 	}
 
-	static Button button (string name, GameObject parent, string function, string text) {
-		var go = obj (name, parent);
+	// a menu page: its elements one under the other, in the GUI camera's view
+	static void menuItems (SubMenu page, GameObject menu, params UIElement[] elements) {
+		for (int i = 0; i < elements.Length; i++) {
+			elements[i].transform.parent = page.transform;
+			elements[i].transform.localPosition = new Vector3 (0, 4 - i, 0);
+			page.childUIElements.Add (elements[i]);
+		}
+	}
+
+	// a save or load page: slot buttons 0..count-1 for the page's MenuSaveLoad, each with its thumbnail below it
+	static void slotPage (SubMenu page, GameObject menu, string function, int count) {
+		var saveLoad = add<MenuSaveLoad> (page.gameObject);
+		var buttons = Enumerable.Range (0, count).Select (i => target (button (function + i, function, ""), page.gameObject, i)).ToArray ();
+		saveLoad.slots = buttons.Select (b => { var slot = obj ("thumbnail", b.gameObject); add<MeshRenderer> (slot); return slot; }).ToArray ();
+		menuItems (page, menu, buttons);
+	}
+
+	static GameObject preset (string name, GameObject parent) {
+		var text = textMesh (parent, name, "");
+		add<TextColor> (text.gameObject);
+		text.gameObject.SetActive (false);
+		return text.gameObject;
+	}
+
+	static tk2dTextMesh textMesh (GameObject parent, string name, string textKey) {
+		var mesh = child<tk2dTextMesh> (parent, name);
+		add<MeshRenderer> (mesh.gameObject);
+		mesh.font = add<tk2dFontData> (mesh.gameObject);
+		if (textKey != "") add<TextLine> (mesh.gameObject).textKey = textKey;
+		return mesh;
+	}
+	static tk2dSprite sprite (GameObject parent, string name) {
+		var s = child<tk2dSprite> (parent, name);
+		add<MeshRenderer> (s.gameObject);
+		return s;
+	}
+	static GameObject element (string name) {
+		var go = obj (name);
+		add<MeshRenderer> (go);
 		add<tk2dSprite> (go);
 		add<BoxCollider> (go);
-		var label = child<tk2dTextMesh> (go, "text");
-		label.text = text;
-		label.font = add<tk2dFontData> (label.gameObject);
-		child<tk2dSprite> (go, "img");
+		return go;
+	}
+
+	static Button button (string name, string function, string textKey) {
+		var go = element (name);
+		textMesh (go, "text", textKey);
+		sprite (go, "img");
 		var b = add<Button> (go);
 		b.functionName = function;
 		return b;
 	}
+	static Button target (Button b, GameObject to, int param) { b.targetObject = to; b.param = param.ToString (); return b; }
+	static Button display (Button b, string function) {
+		var shown = add<TextDisplay> (textMesh (b.gameObject, "display", "").gameObject);
+		shown.functionName = function;
+		return b;
+	}
 
-	static Toggle toggle (string name, GameObject parent, string function) {
-		var go = obj (name, parent);
-		add<tk2dSprite> (go);
-		add<BoxCollider> (go);
-		child<tk2dTextMesh> (go, "text");
-		child<tk2dSprite> (go, "img");
+	static Toggle toggle (string function) {
+		var go = element (function);
+		textMesh (go, "text", "");
+		sprite (go, "img");
 		var t = add<Toggle> (go);
 		t.functionName = function;
 		return t;
+	}
+
+	static Slider slider (string function) {
+		var go = element (function);
+		textMesh (go, "text", "");
+		sprite (go, "slider");
+		var bar = sprite (go, "sliderBar");
+		bar.Collection = add<tk2dSpriteCollectionData> (bar.gameObject);
+		bar.Collection.spriteNames.Add ("bar");
+		bar.Collection.spriteSizes.Add (new Vector2 (4, 0.2f));
+		var curve = child<Curve> (go, "curve");
+		curve.points.AddRange (new[] { new Vector3 (-2, 0, 0), new Vector3 (2, 0, 0) });
+		var s = add<Slider> (go);
+		s.functionName = function;
+		return s;
 	}
 }

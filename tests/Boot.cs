@@ -20,6 +20,30 @@ public abstract class BootTest : IDisposable {
 
 	protected string log { get { return File.ReadAllText (Manager.logger.logFilePath); } }
 
+	/// Holds a key, a mouse button ("mouse 0") or a named button for one frame, then releases it for one, as a player's tap.
+	protected static void press (string name) {
+		Input.SetHeld (name, true);
+		Engine.Frame ();
+		Input.SetHeld (name, false);
+		Engine.Frame ();
+	}
+	protected static void press (KeyCode key) { press (key.ToString ()); }
+
+	/// Moves the mouse over a UI element (its collider, seen by the GUI camera) and lets the frames notice.
+	protected static void mouseOn (Component element) {
+		Input.SetMousePosition (Manager.guiCamera.camera.WorldToScreenPoint (element.collider.bounds.center));
+		Engine.Frames (2);
+	}
+	protected static void click (Component element) { mouseOn (element); press ("mouse 0"); Engine.Frames (2); }
+	protected static Transform find (Component parent, string path) { return parent.transform.FindChild (path); }
+
+	/// Passes the licence check as the tests may: the state is set behind it, and the menu leaves its intro for the main page.
+	protected static void behindTheLicenceCheck (Gamestate state = Gamestate.PAUSE) {
+		Engine.Frame ();
+		Manager.state = state;
+		Engine.Frames (5);
+	}
+
 	/// Runs frames until the condition holds, at most for the given real seconds.
 	protected bool framesUntil (Func<bool> condition, double seconds = 10) {
 		var end = DateTime.Now.AddSeconds (seconds);

@@ -278,8 +278,8 @@ namespace UnityEngine {
 		static Screen () { reset (); }
 	}
 	public static class QualitySettings {
-		static int level = 2;
-		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		static int level;
+		public static string[] names { get; } = { "High", "Medium", "Low" };
 		public static int antiAliasing { get; set; }
 		public static int GetQualityLevel () { return level; }
 		public static void SetQualityLevel (int index) { level = Mathf.Clamp (index, 0, names.Length - 1); }

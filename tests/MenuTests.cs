@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Main menu, options and language, through the game's input path: receivers, mediator, UI controller, Menu.
+public class MenuTests : BootTest {
+	public MenuTests () { behindTheLicenceCheck (); }
+
+	Transform page (SubMenu menu, string element) { return find (menu, element); }
+	Transform main (string element) { return page (Manager.menu.mainMenuContainer, element); }
+	Transform options (string element) { return page (Manager.menu.optionsMenuContainer, element); }
+	static string label (Transform button) { return find (button, "text").GetComponent<tk2dTextMesh> ().text; }
+	static UIElement popupButton (string function, string param) {
+		return Manager.uiController.getSelector ().getSelectables ().First (b => b.functionName == function && b.param == param);
+	}
+
+	[Fact]
+	public void ButtonsOpenTheirPagesByMouseOrKeyAndEscapeGoesBack () {
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		click (main ("options"));
+		Assert.Equal (Menustate.OPTIONS, Manager.menu.getMenuState ());
+		Assert.True (Manager.menu.optionsMenuContainer.gameObject.activeSelf);
+		Assert.False (Manager.menu.mainMenuContainer.gameObject.activeSelf);
+		press (KeyCode.Escape);
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		mouseOn (main ("howto"));
+		Assert.Equal ("howto", Manager.uiController.getSelector ().getSelected ().name);
+		press (KeyCode.Return);
+		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
+		press (KeyCode.Escape);
+		press (KeyCode.Escape);
+		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
+	}
+
+	[Fact]
+	public void SlidersAndTogglesChangeSettingsWhichAreSavedOnlyOnLeavingThePage () {
+		click (main ("options"));
+		mouseOn (options ("musicSlider"));
+		press (KeyCode.Keypad4);
+		Assert.Equal (0.8f, Manager.settings.soundMusicVolume, 3);
+		Assert.Equal (0.8f, AudioController.GetCategoryVolume ("Music"), 3);
+		click (options ("hotspotToggle"));
+		Assert.False (Manager.settings.hotspotsEnabled);
+		Assert.False (PlayerPrefs.HasKey ("obdalor_soundMusicVolume"));
+		press (KeyCode.Escape);
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		Assert.Equal (0.8f, PlayerPrefs.GetFloat ("obdalor_soundMusicVolume"), 3);
+		Assert.Equal (0, PlayerPrefs.GetInt ("obdalor_hotspots"));
+	}
+
+	[Fact]
+	public void ChosenLanguageReloadsTheTextsAndEscapeClosesAPopupFirst () {
+		Assert.Equal ("New game", label (main ("start")));
+		click (main ("options"));
+		Assert.Equal ("<English>", find (options ("language"), "display").GetComponent<tk2dTextMesh> ().text);
+		click (options ("language"));
+		var deutsch = popupButton ("changeLanguage", "deu");
+		Assert.True (deutsch.gameObject.activeInHierarchy);
+		press (KeyCode.Escape);
+		Assert.False (deutsch.gameObject.activeInHierarchy);
+		Assert.Equal (Menustate.OPTIONS, Manager.menu.getMenuState ());
+		click (options ("language"));
+		click (deutsch);
+		Assert.Equal ("deu", Manager.settings.languageID);
+		Assert.Equal ("<Deutsch>", find (options ("language"), "display").GetComponent<tk2dTextMesh> ().text);
+		press (KeyCode.Escape);
+		Assert.Equal ("Neues Spiel", label (main ("start")));
+		Assert.Equal ("deu", PlayerPrefs.GetString ("obdalor_language"));
+		BootScene.Build (data);
+		behindTheLicenceCheck ();
+		Assert.Equal ("Neues Spiel", label (main ("start")));
+	}
+
+	[Fact]
+	public void VersionCreditsAndHowToPages () {
+		Assert.Equal ("v1.0.001", find (main ("Version"), "text").GetComponent<tk2dTextMesh> ().text);
+		click (main ("credits"));
+		var lines = Manager.menu.creditsMenuContainer.GetComponentsInChildren<tk2dTextMesh> ().Select (t => t.text).ToList ();
+		Assert.Contains ("Game Idea", lines);
+		Assert.Contains ("Special Thanks", lines);
+		press (KeyCode.Escape);
+		click (main ("howto"));
+		var pages = Manager.menu.GetComponent<MenuHowTo> ().howToPageArray;
+		Assert.Equal (new[] { true, false, false }, pages.Select (p => p.activeSelf));
+	}
+
+	[Fact]
+	public void QuitAsksFirstDiscardKeepsTheMenuAndAcceptResetsTheGame () {
+		click (main ("quit"));
+		var popup = PopupFactory.getInstance ().msgPopup;
+		Assert.True (popup.gameObject.activeSelf);
+		Assert.Equal ("Do you really want to quit?", popup.textMesh.text);
+		click (find (popup, "discardPopup"));
+		Assert.False (popup.gameObject.activeSelf);
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		bool reset = false;
+		Manager.eResetGame += () => reset = true;
+		click (main ("quit"));
+		click (find (popup, "acceptPopup"));
+		Assert.True (reset);
+		Assert.Equal (Gamestate.PAUSE, Manager.state);
+		Manager.menu.endGame ();
+		Assert.True (Engine.quitRequested);
+	}
+}
