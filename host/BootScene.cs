@@ -17,6 +17,7 @@ public static class BootScene {
 		Engine.BeginScene ();
 		build ();
 		Engine.EndScene ();
+		Engine.levelBuilders["main"] = build;
 	}
 
 	// the game keeps its hub and singletons in static fields: a new scene starts them afresh, as a new player process would
@@ -81,6 +82,7 @@ public static class BootScene {
 		walker.lookRotationTransform = obj ("Look", playerObject).transform;
 		add<CtrlPlayerMovement> (playerObject);
 		add<CtrlPerception> (playerObject);
+		playerObject.GetComponent<CtrlPerceptionDialog> ().speaker = speaker;
 		add<PerceptionHotspot> (playerObject);
 		add<PerceptionInteraction> (playerObject);
 
@@ -105,7 +107,11 @@ public static class BootScene {
 		var menuObject = obj ("Menu");
 		menuObject.transform.position = new Vector3 (0, GuiHeight, 0);
 		var menu = add<Menu> (menuObject);
-		menu.actionChainAfterIntro = add<CtrlFiniteSequence> (obj ("AfterIntro"));
+		// after the intro level is loaded: the screen fades in and the player gets control
+		var afterIntro = add<CtrlFiniteSequence> (obj ("AfterIntro"));
+		afterIntro.actions.Add (child<FadeCamera> (afterIntro.gameObject, "fadeIn"));
+		afterIntro.actions.Add (child<EnableInput> (afterIntro.gameObject, "enableInput"));
+		menu.actionChainAfterIntro = afterIntro;
 		foreach (var field in typeof (Menu).GetFields ().Where (f => f.FieldType == typeof (SubMenu)))
 			field.SetValue (menu, child<SubMenu> (menuObject, field.Name));
 		menu.menuBackground = obj ("MenuBackground", menuObject);
@@ -201,7 +207,8 @@ public static class BootScene {
 		saving.menuScreenshotCam = mainCamera.GetComponent<Camera> ();
 		var indexer = add<SaveObjectIndexer> (saving.gameObject);
 		indexer.indexerName = "main_indexer";
-		add<Preloader> (obj ("Preloader"));
+		add<Preloader> (obj ("Preloader")).preloaderImages = new[] { new Texture2D (8, 8) { name = "preloader1" }, new Texture2D (8, 8) { name = "preloader2" } };
+		add<CheatEngine> (obj ("CheatEngine"));
 
 		// inventory, items, diary, bubbles, achievements
 		var inventoryObject = obj ("Inventory");

@@ -44,13 +44,22 @@ public abstract class BootTest : IDisposable {
 		Engine.Frames (5);
 	}
 
-	/// Runs frames until the condition holds, at most for the given real seconds.
-	protected bool framesUntil (Func<bool> condition, double seconds = 10) {
+	/// Runs frames until the condition holds, at most for the given seconds of game time.
+	protected static bool framesUntil (Func<bool> condition, double seconds = 10) {
+		for (int frames = (int)(seconds / Time.deltaTime); !condition (); frames--) {
+			if (frames <= 0) return false;
+			Engine.Frame ();
+		}
+		return true;
+	}
+
+	/// Runs frames at the player's pace until the condition holds, at most for the given real seconds (for network answers).
+	protected static bool waitUntil (Func<bool> condition, double seconds = 10) {
 		var end = DateTime.Now.AddSeconds (seconds);
 		while (!condition ()) {
 			if (DateTime.Now > end) return false;
 			Engine.Frame ();
-			System.Threading.Thread.Sleep (5);
+			System.Threading.Thread.Sleep (15);
 		}
 		return true;
 	}

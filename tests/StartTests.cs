@@ -25,7 +25,7 @@ public class StartTests : BootTest {
 		GUI.Press ("Activate");
 		Engine.Frame ();
 		Assert.Contains ("Starting activation...", log);
-		Assert.True (framesUntil (() => GUI.lastFrame.Any (c => c.text == "OK")), "no answer from the licence server");
+		Assert.True (waitUntil (() => GUI.lastFrame.Any (c => c.text == "OK")), "no answer from the licence server");
 		Engine.Frames (10);
 		Assert.Contains ("ERROR: Activation refused", log);
 		Assert.Equal (Gamestate.START, Manager.state);

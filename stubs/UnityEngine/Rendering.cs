@@ -127,11 +127,14 @@ namespace UnityEngine {
 		internal void set (int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		internal void fill (Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
 	}
+	// a movie plays for its duration (none: until stopped)
 	public class MovieTexture : Texture {
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float started;
 		public float duration { get; set; }
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
+		public bool isPlaying { get { return playing && (duration <= 0 || Time.time - started < duration); } }
+		public void Play () { playing = true; started = Time.time; }
+		public void Stop () { playing = false; }
 	}
 
 	public class Camera : Behaviour {
