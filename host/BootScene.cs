@@ -72,6 +72,7 @@ public static class BootScene {
 		// the player
 		var playerObject = obj ("Player", null, "Player");
 		add<Animation> (playerObject);
+		add<SkinnedMeshRenderer> (obj ("Mesh", playerObject));
 		add<HeadLookController> (playerObject);
 		var speaker = add<Speaker> (playerObject);
 		speaker.headbone = obj ("Head", playerObject).transform;
