@@ -51,6 +51,11 @@ public static class BootScene {
 		if (tag != null) go.tag = tag;
 		return go;
 	}
+	static Transform place (string name, Vector3 position) {
+		var t = obj (name).transform;
+		t.position = position;
+		return t;
+	}
 	static T add<T> (GameObject go) where T : Component { return go.AddComponent<T> (); }
 	static T child<T> (GameObject parent, string name) where T : Component { return add<T> (obj (name, parent)); }
 
@@ -70,8 +75,13 @@ public static class BootScene {
 			audio.AudioCategories.Add (new AudioCategory { Name = category });
 
 		// the player
+		LayerMask.layers["InteractivePlayer"] = 8;
+		LayerMask.layers["Highlight"] = 9;
 		var playerObject = obj ("Player", null, "Player");
-		add<Animation> (playerObject);
+		playerObject.layer = 8;
+		var animation = add<Animation> (playerObject);
+		foreach (var clip in new[] { "idle", "walk", "walkUp", "walkDown", "idlecrouch" })
+			animation.AddClip (new AnimationClip { name = clip, length = 1, wrapMode = WrapMode.Loop }, clip);
 		add<SkinnedMeshRenderer> (obj ("Mesh", playerObject));
 		add<HeadLookController> (playerObject);
 		var speaker = add<Speaker> (playerObject);
@@ -79,12 +89,14 @@ public static class BootScene {
 		speaker.headbone.localPosition = new Vector3 (0, 0.5f, 0);
 		var player = add<Player> (playerObject);
 		player.interactionCollider = add<BoxCollider> (playerObject);
+		add<Rigidbody> (playerObject).isKinematic = true;
 		var walker = add<Walker> (playerObject);
 		walker.lookRotationTransform = obj ("Look", playerObject).transform;
+		walker.ignoreLayer = 1 << 8 | 1 << 2;
 		add<CtrlPlayerMovement> (playerObject);
 		add<CtrlPerception> (playerObject);
 		playerObject.GetComponent<CtrlPerceptionDialog> ().speaker = speaker;
-		add<PerceptionHotspot> (playerObject);
+		add<PerceptionHotspot> (playerObject).cameraOffset = new Vector3 (0, 1, -1);
 		add<PerceptionInteraction> (playerObject);
 
 		// the cameras
@@ -190,6 +202,7 @@ public static class BootScene {
 
 		// user interface and input
 		var ui = obj ("UI");
+		ui.transform.position = new Vector3 (0, GuiHeight, 0);
 		add<CtrlUI> (ui);
 		var mouse = child<MouseDisplay> (ui, "MouseDisplay");
 		mouse.cursorAnimations = add<tk2dAnimatedSprite> (mouse.gameObject);
@@ -213,18 +226,20 @@ public static class BootScene {
 
 		// inventory, items, diary, bubbles, achievements
 		var inventoryObject = obj ("Inventory");
+		inventoryObject.transform.position = new Vector3 (0, GuiHeight - 4, 0);
 		var inventory = add<Inventory> (inventoryObject);
 		inventory.items = obj ("Items", inventoryObject);
-		inventory.inventoryOpenPosition = obj ("OpenPosition").transform;
-		inventory.inventoryOpenFullPosition = obj ("OpenFullPosition").transform;
-		inventory.inventoryClosedPosition = obj ("ClosedPosition").transform;
+		inventory.inventoryOpenPosition = place ("OpenPosition", new Vector3 (0, GuiHeight - 4, 0));
+		inventory.inventoryOpenFullPosition = place ("OpenFullPosition", new Vector3 (0, GuiHeight - 3, 0));
+		inventory.inventoryClosedPosition = place ("ClosedPosition", new Vector3 (0, GuiHeight - 6, 0));
 		inventory.inventoryCollider = add<BoxCollider> (inventoryObject);
-		inventory.inventoryToggle = child<SimpleButton> (inventoryObject, "InventoryToggle");
+		inventory.inventoryToggle = simpleButton ("InventoryToggle", inventoryObject, input, "doToggleInventoryCommands");
 		add<CtrlInventory> (inventoryObject);
 		add<ItemData> (obj ("ItemData"));
 		var diaryObject = obj ("Diary");
+		diaryObject.transform.position = new Vector3 (0, GuiHeight, 1);
 		var diary = add<Diary> (diaryObject);
-		diary.toggleButton = child<SimpleButton> (diaryObject, "DiaryToggle");
+		diary.toggleButton = diary.diaryToggle = simpleButton ("DiaryToggle", diaryObject, input, "doToggleDiaryCommands");
 		diary.playerSymbolTransform = obj ("PlayerSymbol", diaryObject).transform;
 		diary.mapTransform = obj ("Map", diaryObject).transform;
 		add<CtrlDiary> (diaryObject);
@@ -260,6 +275,7 @@ public static class BootScene {
 		for (int i = 0; i < elements.Length; i++) {
 			elements[i].transform.parent = page.transform;
 			elements[i].transform.localPosition = new Vector3 (0, 4 - i, 0);
+			if (elements[i].targetObject == null) elements[i].targetObject = menu;
 			page.childUIElements.Add (elements[i]);
 		}
 	}
@@ -304,6 +320,16 @@ public static class BootScene {
 		textMesh (go, "text", textKey);
 		sprite (go, "img");
 		var b = add<Button> (go);
+		b.functionName = function;
+		return b;
+	}
+	static SimpleButton simpleButton (string name, GameObject parent, GameObject target, string function) {
+		var go = element (name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		sprite (go, "img");
+		var b = add<SimpleButton> (go);
+		b.targetObject = target;
 		b.functionName = function;
 		return b;
 	}

@@ -38,10 +38,15 @@ public abstract class BootTest : IDisposable {
 	protected static Transform find (Component parent, string path) { return parent.transform.FindChild (path); }
 
 	/// Passes the licence check as the tests may: the state is set behind it, and the menu leaves its intro for the main page.
+	/// For LOOP the menu then hands over to the game as continuing a game does.
 	protected static void behindTheLicenceCheck (Gamestate state = Gamestate.PAUSE) {
 		Engine.Frame ();
-		Manager.state = state;
+		Manager.state = Gamestate.PAUSE;
 		Engine.Frames (5);
+		if (state == Gamestate.LOOP) {
+			Manager.menu.afterContinueGameTransition ();
+			Engine.Frames (3);
+		}
 	}
 
 	/// Runs frames until the condition holds, at most for the given seconds of game time.

@@ -112,16 +112,22 @@ namespace UnityEngine {
 			return tmin;
 		}
 
+		// a ray, or a sphere swept along it; colliders it starts inside (or overlapping) are skipped
 		static List<RaycastHit> cast (Ray ray, float radius, float distance, int mask) {
 			var hits = new List<RaycastHit> ();
 			if (ray.direction == Vector3.zero) return hits;
 			foreach (var c in colliders (mask)) {
 				Bounds b = c.bounds;
-				if (b.Contains (ray.origin)) continue;
+				if (radius == 0 ? b.Contains (ray.origin) : distanceTo (b, ray.origin) < radius - 1e-4f) continue;
 				Bounds grown = b; grown.extents += Vector3.one * radius;
 				float t = enter (ray, grown, out Vector3 normal);
 				if (t < 0 || t > distance) continue;
-				hits.Add (new RaycastHit { collider = c, distance = t, normal = normal, point = ray.GetPoint (t) - normal * radius });
+				Vector3 centre = ray.GetPoint (t), point = centre;
+				if (radius > 0) {
+					point = closest (b, centre);
+					if ((centre - point).magnitude > 1e-5f) normal = (centre - point).normalized;
+				}
+				hits.Add (new RaycastHit { collider = c, distance = t, normal = normal, point = point });
 			}
 			return hits.OrderBy (h => h.distance).ToList ();
 		}
@@ -153,14 +159,14 @@ namespace UnityEngine {
 			return cast (new Ray (origin, direction), radius, distance, mask).ToArray ();
 		}
 
-		static float distanceTo (Bounds b, Vector3 p) {
+		static Vector3 closest (Bounds b, Vector3 p) {
 			Vector3 lo = b.min, hi = b.max;
-			Vector3 q = new Vector3 (Mathf.Clamp (p.x, lo.x, hi.x), Mathf.Clamp (p.y, lo.y, hi.y), Mathf.Clamp (p.z, lo.z, hi.z));
-			return Vector3.Distance (p, q);
+			return new Vector3 (Mathf.Clamp (p.x, lo.x, hi.x), Mathf.Clamp (p.y, lo.y, hi.y), Mathf.Clamp (p.z, lo.z, hi.z));
 		}
+		static float distanceTo (Bounds b, Vector3 p) { return Vector3.Distance (p, closest (b, p)); }
 		public static Collider[] OverlapSphere (Vector3 position, float radius) { return OverlapSphere (position, radius, ~0); }
 		public static Collider[] OverlapSphere (Vector3 position, float radius, int mask) {
-			return colliders (mask).Where (c => distanceTo (c.bounds, position) <= radius).ToArray ();
+			return colliders (mask).Where (c => distanceTo (c.bounds, position) < radius).ToArray ();
 		}
 		public static bool CheckSphere (Vector3 position, float radius, int mask) { return OverlapSphere (position, radius, mask).Length > 0; }
 		public static bool CheckCapsule (Vector3 start, Vector3 end, float radius, int mask) {
