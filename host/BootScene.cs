@@ -51,6 +51,15 @@ public static class BootScene {
 		if (tag != null) go.tag = tag;
 		return go;
 	}
+	// a chain step that has the player think a question mark
+	static CtrlFiniteSay say (GameObject parent, string name, Speaker speaker) {
+		var step = child<CtrlFiniteSay> (parent, name);
+		step.speaker = speaker;
+		step.bubble = new Bubble ("SB_Thinking", "QuestionMark_T");
+		step.duration = 2;
+		return step;
+	}
+
 	static Transform place (string name, Vector3 position) {
 		var t = obj (name).transform;
 		t.position = position;
@@ -87,6 +96,18 @@ public static class BootScene {
 		var speaker = add<Speaker> (playerObject);
 		speaker.headbone = obj ("Head", playerObject).transform;
 		speaker.headbone.localPosition = new Vector3 (0, 0.5f, 0);
+		// the bubble templates and their sprite collections (the names the code asks for; a level adds its own)
+		var bubbles = obj ("BubbleTemplates");
+		bubbles.SetActive (false);
+		speaker.speechBubble = sprite (bubbles, "bubble");
+		add<BoxCollider> (speaker.speechBubble.gameObject);
+		speaker.speechBubble.Collection = add<tk2dSpriteCollectionData> (bubbles);
+		foreach (var corner in new[] { "_TL", "_TR", "_BL", "_BR" }) speaker.speechBubble.Collection.spriteNames.Add ("SB_Thinking" + corner);
+		speaker.speechBubbleContent = sprite (bubbles, "content");
+		speaker.speechBubbleContent.Collection = add<tk2dSpriteCollectionData> (speaker.speechBubbleContent.gameObject);
+		speaker.speechBubbleContent.Collection.spriteNames.AddRange (new[] { "QuestionMark_T", "Antlike_ant_T", "Antlike_belly_normal_T",
+			"Antlike_belly_ready_T", "Antlike_but_normal_T", "Antlike_but_ready_T", "Antlike_equal_T", "Antlike_head_filter_T",
+			"Antlike_head_goggles_T", "Antlike_head_normal_T", "Antlike_head_ready_T", "Antlike_unequal_T" });
 		var player = add<Player> (playerObject);
 		player.interactionCollider = add<BoxCollider> (playerObject);
 		add<Rigidbody> (playerObject).isKinematic = true;
@@ -94,16 +115,20 @@ public static class BootScene {
 		walker.lookRotationTransform = obj ("Look", playerObject).transform;
 		walker.ignoreLayer = 1 << 8 | 1 << 2;
 		add<CtrlPlayerMovement> (playerObject);
-		add<CtrlPerception> (playerObject);
+		var perception = add<CtrlPerception> (playerObject);
+		perception.interactionLayers = perception.interactionBlockLayers = 1 << 0;
 		playerObject.GetComponent<CtrlPerceptionDialog> ().speaker = speaker;
 		add<PerceptionHotspot> (playerObject).cameraOffset = new Vector3 (0, 1, -1);
-		add<PerceptionInteraction> (playerObject);
+		var interaction = add<PerceptionInteraction> (playerObject);
+		interaction.errorRangeBubbleLeftChain = say (playerObject, "tooFarLeft", speaker);
+		interaction.errorRangeBubbleRightChain = say (playerObject, "tooFarRight", speaker);
 
 		// the cameras
 		var mainCamera = obj ("MainCamera", null, "MainCamera");
 		add<Camera> (mainCamera);
 		add<Cam> (mainCamera);
-		add<CtrlPlayerCamera> (mainCamera);
+		var follow = add<CtrlPlayerCamera> (mainCamera);
+		follow.offset = new Vector3 (0, 1.5f, -4);
 		var guiCameraObject = obj ("GUICamera");
 		var guiCam = add<Camera> (guiCameraObject);
 		guiCam.orthographic = true;
@@ -244,6 +269,14 @@ public static class BootScene {
 		diary.mapTransform = obj ("Map", diaryObject).transform;
 		add<CtrlDiary> (diaryObject);
 		add<CtrlSpeechBubbles> (obj ("SpeechBubbles"));
+		var highlights = obj ("Highlights");
+		var token = sprite (highlights, "token");
+		token.color = new Color (1, 1, 1, 0);
+		token.gameObject.SetActive (false);
+		add<HighlightTokenController> (highlights).sprite = token;
+		var outline = add<OutlineController> (highlights);
+		outline.outlineMaterialDiffuse = new Material (Shader.Find ("Outlined/Diffuse"));
+		outline.outlineMaterialTransparent = new Material (Shader.Find ("Outlined/Transparent"));
 		add<PlaythroughTracker> (obj ("PlaythroughTracker"));
 		add<AchievementController> (obj ("AchievementController"));
 
