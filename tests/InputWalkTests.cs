@@ -42,6 +42,7 @@ public class InputWalkTests : BootTest {
 		zone.transform.position = new Vector3 (0, 0.5f, 2);
 		zone.AddComponent<CameraOffsetModifier> ().targetOffset = new Vector3 (0, 3, -3);
 		zone.GetComponent<CameraOffsetModifier> ().targetAngle = 45;
+		Engine.Frames (120);
 		Vector3 offset = camera.offset, before = camera.transform.position;
 		Input.SetAxis ("Vertical", 1);
 		Assert.True (framesUntil (() => camera.offset == new Vector3 (0, 3, -3), 2));
