@@ -43,6 +43,8 @@ public static class BootScene {
 	}
 
 	static readonly System.Collections.Generic.List<GameObject> roots = new System.Collections.Generic.List<GameObject> ();
+	/// The boot scene's top object of that name (what a level's designer would pick in the scene).
+	public static GameObject Root (string name) { return roots.First (r => r && r.name == name && r.transform.parent == null); }
 
 	static GameObject obj (string name, GameObject parent = null, string tag = null) {
 		var go = new GameObject (name);
@@ -253,11 +255,26 @@ public static class BootScene {
 		var inventoryObject = obj ("Inventory");
 		inventoryObject.transform.position = new Vector3 (0, GuiHeight - 4, 0);
 		var inventory = add<Inventory> (inventoryObject);
+		inventoryObject.tag = "Inventory";
+		inventory.invntorySpeedRate = 2;
 		inventory.items = obj ("Items", inventoryObject);
+		var itemSprites = add<tk2dSpriteCollectionData> (inventory.items);
+		itemSprites.spriteNames.Add ("blank");
+		inventory.emptyItems = Enumerable.Range (0, 12).Select (i => {
+			var slot = element ("slot" + i);
+			slot.transform.parent = inventory.items.transform;
+			slot.transform.localPosition = new Vector3 (-2.5f + i % 6, -(i / 6), -0.1f);
+			var item = add<InventoryItem> (slot);
+			item.itemImage = slot.GetComponent<tk2dSprite> ();
+			item.itemImage.Collection = itemSprites;
+			return item;
+		}).ToArray ();
 		inventory.inventoryOpenPosition = place ("OpenPosition", new Vector3 (0, GuiHeight - 4, 0));
 		inventory.inventoryOpenFullPosition = place ("OpenFullPosition", new Vector3 (0, GuiHeight - 3, 0));
 		inventory.inventoryClosedPosition = place ("ClosedPosition", new Vector3 (0, GuiHeight - 6, 0));
 		inventory.inventoryCollider = add<BoxCollider> (inventoryObject);
+		((BoxCollider)inventory.inventoryCollider).size = new Vector3 (7, 2.5f, 0.5f);
+		((BoxCollider)inventory.inventoryCollider).center = new Vector3 (0, -0.5f, 0.2f);
 		inventory.inventoryToggle = simpleButton ("InventoryToggle", inventoryObject, input, "doToggleInventoryCommands");
 		add<CtrlInventory> (inventoryObject);
 		add<ItemData> (obj ("ItemData"));
