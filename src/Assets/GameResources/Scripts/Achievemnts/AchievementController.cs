@@ -90,6 +90,8 @@ public class AchievementController : MonoBehaviour {
         for (int i = 0; i < _achievements.Count; i++) {
             _achievements[i].eChanged -= this.statsToSteam;
             _achievements[i].eChanged += this.statsToSteam;
+            _achievements[i].eChanged -= this.checkBossAchievement;
+            _achievements[i].eChanged += this.checkBossAchievement;
 
             statsToAchievement(_achievements[i]);
         }
@@ -110,7 +112,7 @@ public class AchievementController : MonoBehaviour {
     public void statsToSteam(Achievement achievement) {
     }
 
-    private void checkBossAchievement() {
+    private void checkBossAchievement(Achievement changed) {
         int doneCounter = 0;
 
         for (int i = 0; i < _achievements.Count; i++) {
