@@ -113,6 +113,7 @@ public static class BootScene {
 		var player = add<Player> (playerObject);
 		player.interactionCollider = add<BoxCollider> (playerObject);
 		add<Rigidbody> (playerObject).isKinematic = true;
+		add<CharacterCostume> (playerObject);
 		var walker = add<Walker> (playerObject);
 		walker.lookRotationTransform = obj ("Look", playerObject).transform;
 		walker.ignoreLayer = 1 << 8 | 1 << 2;
@@ -284,6 +285,15 @@ public static class BootScene {
 		diary.toggleButton = diary.diaryToggle = simpleButton ("DiaryToggle", diaryObject, input, "doToggleDiaryCommands");
 		diary.playerSymbolTransform = obj ("PlayerSymbol", diaryObject).transform;
 		diary.mapTransform = obj ("Map", diaryObject).transform;
+		// its pages: the intro cutscene's symbol (a button that replays it) and the tutorial's map part
+		var symbol = element ("introSymbol");
+		symbol.transform.parent = diaryObject.transform;
+		var replay = add<ManagerPlayCutscene> (obj ("replayIntro", symbol));
+		replay.cutsceneName = "Cutscene_Intro_JourneyOfARoach";
+		add<ActionChainButton> (symbol).linkedActionChain = replay;
+		symbol.SetActive (false);
+		diary.cutscenes = new[] { new DiaryCutscene { name = "Cutscene_Intro_JourneyOfARoach", symbol = symbol } };
+		diary.maps = new[] { new DiaryMapPart { name = "tutorial", part = obj ("tutorialMask", diary.mapTransform.gameObject) } };
 		add<CtrlDiary> (diaryObject);
 		add<CtrlSpeechBubbles> (obj ("SpeechBubbles"));
 		var highlights = obj ("Highlights");

@@ -96,6 +96,7 @@ public class GameFlowTests : BootTest {
 	public void DemoAutoRestartPausesThenResetsAnIdleGame () {
 		newGame ();
 		new GameObject ("demo").AddComponent<DemoAutoRestart> ();
+		Time.deltaTime = 0.25f;
 		Assert.True (framesUntil (() => Manager.state == Gamestate.PAUSE, 70));
 		Assert.Equal (Menustate.INGAME, Manager.menu.getMenuState ());
 		Assert.True (framesUntil (() => Manager.menu.getMenuState () == Menustate.MAIN, 40));
