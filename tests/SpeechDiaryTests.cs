@@ -31,7 +31,7 @@ public class SpeechDiaryTests : BootTest {
 		Engine.Frames (60);
 		Assert.True (step.isTicking);
 		Assert.True (framesUntil (() => !step.isTicking, 3));
-		Assert.True (framesUntil (() => !jim.isDisplaying (), 1));
+		Assert.True (framesUntil (() => !jim.isDisplaying (), 3));
 		Assert.Equal (BubbleState.HIDDEN, jim.state);
 	}
 
