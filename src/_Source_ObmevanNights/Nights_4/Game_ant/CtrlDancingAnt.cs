@@ -91,7 +91,7 @@ public class CtrlDancingAnt : CtrlBase
     private void startSearch()
     {
         this.antComponent.currentState = Ant.AntState.SEARCHING;
-        this.searchActionChain.startFresh();
+        this.searchActionChain.isTicking = false; this.searchActionChain.isTicking = true;
     }
 
     private void stopSearch()
