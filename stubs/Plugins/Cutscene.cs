@@ -53,7 +53,8 @@ public class Cutscene : MonoBehaviour {
 	}
 
 	static void call (Component target, string method, object[] args) {
-		var m = target.GetType ().GetMethod (method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		var m = System.Linq.Enumerable.FirstOrDefault (target.GetType ().GetMethods (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic),
+			x => x.Name == method && (x.GetParameters ().Length == args.Length || x.GetParameters ().Length == 0));
 		if (m == null) { Debug.LogError ("Cutscene: no method " + method + " on " + target.name); return; }
 		try { m.Invoke (target, m.GetParameters ().Length == 0 ? null : args); }
 		catch (System.Reflection.TargetInvocationException ex) { Engine.LogException (ex.InnerException); }
