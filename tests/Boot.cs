@@ -29,6 +29,16 @@ public abstract class BootTest : IDisposable {
 	}
 	protected static void press (KeyCode key) { press (key.ToString ()); }
 
+	/// A component set up before it wakes, as a scene's inspector values are.
+	protected static T placed<T> (System.Action<T> setup) where T : Component {
+		var go = new GameObject (typeof (T).Name);
+		go.SetActive (false);
+		var c = go.AddComponent<T> ();
+		setup (c);
+		go.SetActive (true);
+		return c;
+	}
+
 	/// Moves the mouse over a UI element (its collider, seen by the GUI camera) and lets the frames notice.
 	protected static void mouseOn (Component element) {
 		Input.SetMousePosition (Manager.guiCamera.camera.WorldToScreenPoint (element.collider.bounds.center));

@@ -233,7 +233,7 @@ namespace UnityEngine {
 			var s = this[name];
 			if (s == null) return false;
 			foreach (var other in states) if (other != s) { other.enabled = false; other.time = 0; }
-			if (!s.enabled) s.time = s.speed < 0 ? s.length : 0;
+			if (!s.enabled && s.speed < 0 && s.time == 0) s.time = s.length;
 			s.enabled = true;
 			return true;
 		}
