@@ -84,6 +84,8 @@ public static class BootScene {
 		var audio = add<AudioController> (obj ("AudioController"));
 		foreach (var category in new[] { "Music", "Interaction", "Jim", "Ambient", "Menu" })
 			audio.AudioCategories.Add (new AudioCategory { Name = category });
+		foreach (var steps in new[] { "steps_default", "steps_indoor", "steps_outdoor" })
+			audio.AudioCategories[2].AudioItems.Add (new AudioItem { Name = steps, MinTimeBetweenPlayCalls = 0, subItems = { new AudioSubItem { ClipLength = 0.4f } } });
 
 		// the player
 		LayerMask.layers["InteractivePlayer"] = 8;
@@ -114,7 +116,18 @@ public static class BootScene {
 		player.interactionCollider = add<BoxCollider> (playerObject);
 		add<Rigidbody> (playerObject).isKinematic = true;
 		add<CharacterCostume> (playerObject);
+		// footsteps that sound by the sound scape the player is in
+		var agent = add<SoundScapeAgent> (playerObject);
+		var footsteps = child<TravelingSound> (playerObject, "Footsteps");
+		footsteps.soundScapeAgent = agent;
+		footsteps.audioID = "steps_default";
+		footsteps.typedSounds = new[] { SoundScapeType.DEFAULT, SoundScapeType.INDOOR, SoundScapeType.OUTDOOR }.Select (type => {
+			var sound = child<SoundElement> (footsteps.gameObject, type.ToString ());
+			sound.audioID = "steps_" + type.ToString ().ToLower ();
+			return new TypedSound { type = type, sound = sound };
+		}).ToArray ();
 		var walker = add<Walker> (playerObject);
+		walker.walkSound = footsteps;
 		walker.lookRotationTransform = obj ("Look", playerObject).transform;
 		walker.ignoreLayer = 1 << 8 | 1 << 2;
 		add<CtrlPlayerMovement> (playerObject);
