@@ -90,6 +90,7 @@ public static class BootScene {
 		// the player
 		LayerMask.layers["InteractivePlayer"] = 8;
 		LayerMask.layers["Highlight"] = 9;
+		LayerMask.layers["GUI"] = 10;
 		var playerObject = obj ("Player", null, "Player");
 		playerObject.layer = 8;
 		var animation = add<Animation> (playerObject);

@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Level puzzles: the safe, electricity, the walk wheel, the flies and the fish eye.
+public class PuzzleTests : BootTest {
+	public PuzzleTests () { behindTheLicenceCheck (Gamestate.LOOP); }
+
+	static T step<T> () where T : CtrlFinite { return new GameObject (typeof (T).Name).AddComponent<T> (); }
+	static Wait wait (float seconds = 10) { var w = step<Wait> (); w.duration = seconds; return w; }
+	static void run (CtrlFinite step) { Manager.hookTriggerController (step); Engine.Frames (2); }
+	static void enable (CtrlBase controller) {
+		var on = step<EnableController> ();
+		on.controllers = new[] { controller };
+		on.targetEnabled = true;
+		run (on);
+	}
+	static void atHand (string item) {
+		Manager.player.addItem (item);
+		Manager.player.setItemIDAtHand (Manager.player.getItemIndex (item));
+	}
+
+	[Fact]
+	public void KeysThatFitGoIntoTheSafeTheRightOnesUnlockItAndAnEmptyHandTakesTheTopKeyBack () {
+		SafeKey key (string item) { var k = new GameObject (item).AddComponent<SafeKey> (); k.itemID = item; k.spriteID = item + "_sprite"; return k; }
+		SafeKey red = key ("redKey"), blue = key ("blueKey");
+		var keyholeSprite = new GameObject ("hole").AddComponent<tk2dSprite> ();
+		keyholeSprite.Collection = keyholeSprite.gameObject.AddComponent<tk2dSpriteCollectionData> ();
+		keyholeSprite.Collection.spriteNames.AddRange (new[] { "hole", "redKey_sprite" });
+		var hole = new GameObject ("keyhole").AddComponent<SafeKeyhole> ();
+		hole.keyholeSprite = keyholeSprite;
+		hole.neededKeys.Add (red);
+		hole.fittingKeys.Add (red);
+		var unlocked = wait ();
+		var safe = placed<Safe> (s => { s.keys.AddRange (new[] { red, blue }); s.keyholes.Add (hole); });
+		var control = placed<CtrlSafe> (c => { c.safe = safe; c.unlockActionChain = unlocked; });
+		var panel = placed<SafePanel> (p => { p.panelTransform = p.transform; p.safe = safe; p.safeController = control; });
+		var button = placed<SafeButton> (b => { b.safeController = control; b.representedKeyhole = hole; });
+		Engine.Frames (2);
+		atHand ("blueKey");
+		button.click (Vector3.zero);
+		Assert.Contains ("blueKey", Manager.player.getInventory ());
+		Assert.False (safe.isUnlocked ());
+		atHand ("redKey");
+		button.click (Vector3.zero);
+		Assert.DoesNotContain ("redKey", Manager.player.getInventory ());
+		Assert.True (safe.isUnlocked ());
+		Assert.Contains (unlocked, Manager.triggerControllers);
+		Assert.Contains (keyholeSprite.GetComponentsInChildren<tk2dSprite> (), s => s != keyholeSprite && s.spriteId == 1);
+		Manager.player.dropItemAtHand ();
+		button.click (Vector3.zero);
+		Assert.Contains ("redKey", Manager.player.getInventory ());
+		Assert.False (safe.isUnlocked ());
+	}
+
+	[Fact]
+	public void TheGeneratorPowersItsReceiverAtItsLevelAndSwitchingMovesThePower () {
+		ElectricityReceiver receiver (string name, out CtrlFinite[] starts, out CtrlFinite[] stops) {
+			var r = new GameObject (name).AddComponent<ElectricityReceiver> ();
+			r.startActionChains = starts = new CtrlFinite[] { wait (), wait () };
+			r.stopActionChains = stops = new CtrlFinite[] { wait (), wait () };
+			return r;
+		}
+		var lamp = receiver ("lamp", out var lampStarts, out var lampStops);
+		var fan = receiver ("fan", out var fanStarts, out _);
+		var generator = new GameObject ("generator").AddComponent<ElectricityGenerator> ();
+		generator.electricityReceivers = new[] { new ERElement { electricityReceiver = lamp, startActionChain = wait (), stopActionChain = wait () },
+			new ERElement { electricityReceiver = fan, startActionChain = wait (), stopActionChain = wait () } };
+		generator.gameObject.AddComponent<CtrlElectricityGenerator> ().electricityGenerator = generator;
+		Engine.Frames (2);
+		Assert.Equal (1, lamp.powerLevel);
+		Assert.Contains (lampStarts[0], Manager.triggerControllers);
+		var more = step<CtrlFiniteChangeGeneratorPower> ();
+		more.electricityGenerator = generator;
+		run (more);
+		Assert.Equal (2, lamp.powerLevel);
+		Assert.Contains (lampStarts[1], Manager.triggerControllers);
+		var hasPower = new GameObject ("check").AddComponent<ConditionHasPower> ();
+		hasPower.once = false;
+		hasPower.checkingReceiver = fan;
+		Assert.False (hasPower.checkConditionItem ());
+		var swap = step<CtrlFiniteSwitchGeneratorReceiver> ();
+		swap.electricityGenerator = generator;
+		run (swap);
+		Assert.Equal (0, lamp.powerLevel);
+		Assert.Equal (2, fan.powerLevel);
+		Assert.Contains (fanStarts[1], Manager.triggerControllers);
+		Assert.True (hasPower.checkConditionItem ());
+	}
+
+	[Fact]
+	public void TheWalkWheelTurnsWhileThePlayerWalksOnIt () {
+		var floor = new GameObject ("floor") { tag = "Walkable" };
+		floor.AddComponent<BoxCollider> ().size = new Vector3 (40, 1, 40);
+		floor.transform.position = new Vector3 (0, -0.5f, 0);
+		var rotator = new GameObject ("wheel").AddComponent<CtrlRotator> ();
+		rotator.rotationPivot = rotator.transform;
+		rotator.angleAcceleration = 1000;
+		var started = wait ();
+		var wheel = placed<CtrlWalkWheel> (w => { w.controlledRotator = rotator; w.maximumSpeed = 90; w.startRotationChain = started; });
+		Engine.Frame ();
+		enable (wheel);
+		Input.SetAxis ("Horizontal", -1);
+		Engine.Frames (30);
+		Assert.Contains (started, Manager.triggerControllers);
+		Assert.NotEqual (0, rotator.anglePerSecond);
+		Assert.NotEqual (Quaternion.identity, rotator.transform.localRotation);
+	}
+
+	[Fact]
+	public void AnAnnoyingFlyFliesUpWhenThePlayerComesNearAndTheFishEyeWatchesHim () {
+		var up = new GameObject ("ceiling");
+		up.transform.position = new Vector3 (1, 4, 1);
+		var down = new GameObject ("floorSpot");
+		down.transform.position = new Vector3 (1, 0, 1);
+		var fly = placed<CtrlAnnoyingFly> (f => { f.wayToCeiling = new[] { up }; f.wayToFloor = new[] { down }; f.conditionToStopFly = f.gameObject.AddComponent<Condition> (); });
+		fly.transform.position = new Vector3 (1, 0, 1);
+		Assert.True (framesUntil (() => Vector3.Distance (fly.transform.position, up.transform.position) < 0.1f, 3));
+		var eye = new GameObject ("eye").AddComponent<CtrlFishEyeFollow> ();
+		eye.transform.position = new Vector3 (0, 0.5f, 5);
+		Engine.Frame ();
+		enable (eye);
+		Assert.True (Vector3.Angle (eye.transform.forward, Manager.player.getSpeakerComponent ().headbone.position - eye.transform.position) < 1);
+	}
+}
