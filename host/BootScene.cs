@@ -91,6 +91,8 @@ public static class BootScene {
 		LayerMask.layers["InteractivePlayer"] = 8;
 		LayerMask.layers["Highlight"] = 9;
 		LayerMask.layers["GUI"] = 10;
+		LayerMask.layers["FadingObject"] = 11;
+		LayerMask.layers["FadingObjectFaded"] = 12;
 		var playerObject = obj ("Player", null, "Player");
 		playerObject.layer = 8;
 		var animation = add<Animation> (playerObject);

@@ -327,7 +327,33 @@ namespace UnityEngine {
 		public static float value { get { return (float)random.NextDouble (); } }
 	}
 
+	public struct GradientColorKey {
+		public Color color; public float time;
+		public GradientColorKey (Color color, float time) { this.color = color; this.time = time; }
+	}
+	public struct GradientAlphaKey {
+		public float alpha, time;
+		public GradientAlphaKey (float alpha, float time) { this.alpha = alpha; this.time = time; }
+	}
+	// colours and alphas blended linearly between their keys (white, opaque without keys)
 	public class Gradient {
-		public Color Evaluate (float time) { return Color.white; }
+		public GradientColorKey[] colorKeys { get; set; } = new GradientColorKey[0];
+		public GradientAlphaKey[] alphaKeys { get; set; } = new GradientAlphaKey[0];
+		public void SetKeys (GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
+		static float blend<T> (T[] keys, float t, Func<T, float> time, Func<T, float> value, float none) {
+			if (keys.Length == 0) return none;
+			var sorted = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.OrderBy (keys, time));
+			if (t <= time (sorted[0])) return value (sorted[0]);
+			for (int i = 1; i < sorted.Length; i++)
+				if (t <= time (sorted[i])) {
+					float span = time (sorted[i]) - time (sorted[i - 1]);
+					return Mathf.Lerp (value (sorted[i - 1]), value (sorted[i]), span <= 0 ? 1 : (t - time (sorted[i - 1])) / span);
+				}
+			return value (sorted[sorted.Length - 1]);
+		}
+		public Color Evaluate (float time) {
+			return new Color (blend (colorKeys, time, k => k.time, k => k.color.r, 1), blend (colorKeys, time, k => k.time, k => k.color.g, 1),
+				blend (colorKeys, time, k => k.time, k => k.color.b, 1), blend (alphaKeys, time, k => k.time, k => k.alpha, 1));
+		}
 	}
 }

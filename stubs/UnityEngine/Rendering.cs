@@ -150,8 +150,16 @@ namespace UnityEngine {
 		public static Camera main {
 			get { return Engine.components<Camera> ().FirstOrDefault (c => c.enabled && c.tag == "MainCamera"); }
 		}
-		// nothing is drawn: a render fills its target with the background colour
-		public void Render () { targetTexture?.fill (backgroundColor); }
+		// nothing is drawn: a render fills its target with the background colour, then the camera's image effects run on it
+		public void Render () {
+			if (targetTexture == null) return;
+			var source = new RenderTexture (targetTexture.width, targetTexture.height, 0);
+			source.fill (backgroundColor);
+			targetTexture.fill (backgroundColor);
+			foreach (var c in gameObject.components.OfType<MonoBehaviour> ())
+				c.GetType ().GetMethod ("OnRenderImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+					?.Invoke (c, new object[] { source, targetTexture });
+		}
 
 		float halfHeight (float depth) { return orthographic ? orthographicSize : depth * (float)Math.Tan (fieldOfView * Mathf.Deg2Rad / 2); }
 		public Vector3 WorldToViewportPoint (Vector3 p) {
