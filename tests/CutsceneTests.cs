@@ -69,4 +69,44 @@ public class CutsceneTests : BootTest {
 		Assert.True (framesUntil (() => playing != null && playing.name.StartsWith ("Cutscene_Second"), 1));
 		Assert.True (framesUntil (() => Manager.state == Gamestate.PAUSE, 2));
 	}
+
+	[Fact]
+	public void TheTimelinesEventsAndActionsRunAtTheirTimes () {
+		var cut = prefab ("Cutscene_Events", "none", 3);
+		var go = cut.gameObject;
+		var shown = go.AddComponent<MeshRenderer> ();
+		var rendering = go.AddComponent<Event_SetRendering> ();
+		rendering.setRenderers = new Renderer[] { shown };
+		var sprite = go.AddComponent<tk2dSprite> ();
+		sprite.color = new Color (1, 1, 1, 0);
+		var spriteFade = go.AddComponent<Event_SpriteFade> ();
+		spriteFade.sprite = sprite;
+		spriteFade.fadeSpeed = 4;
+		var loader = go.AddComponent<Event_LoadScene> ();
+		var screen = go.AddComponent<Action_GameScreenFade> ();
+		var slides = go.AddComponent<Action_Slideshow> ();
+		var slideA = new GameObject ("slideA").AddComponent<MeshRenderer> ();
+		var slideB = new GameObject ("slideB").AddComponent<MeshRenderer> ();
+		slideA.transform.parent = slideB.transform.parent = go.transform;
+		slides.slideshowRenderers = new Renderer[] { slideA, slideB };
+		int built = 0;
+		Engine.levelBuilders["kitchen"] = () => built++;
+		cut.events.Add (new Cutscene.TimedEvent { time = 0.5f, target = rendering, method = "Hide" });
+		cut.events.Add (new Cutscene.TimedEvent { time = 1f, target = spriteFade, method = "FadeIn" });
+		cut.events.Add (new Cutscene.TimedEvent { time = 1f, target = loader, method = "LoadScene", arguments = new object[] { "kitchen" } });
+		cut.actions.Add (new Cutscene.TimedAction { start = 0, end = 2, target = screen, method = "SetFadeValue", curve = new Cutscene.Curve01 { from = 1, to = 0 } });
+		cut.actions.Add (new Cutscene.TimedAction { start = 0, end = 3, target = slides, method = "Slide", curve = new Cutscene.Curve01 { from = 4, to = 4 } });
+		Manager.cutscenePlayer.playCutscene ("Cutscene_Events", null);
+		Engine.Frames (20);
+		var clone = playing.gameObject;
+		Assert.True (clone.GetComponent<MeshRenderer> ().enabled);
+		Assert.InRange (Manager.ctrlPlayerCam.camComponent.fadeValue, 0.8f, 0.95f);
+		Engine.Frames (25);
+		Assert.False (clone.GetComponent<MeshRenderer> ().enabled);
+		Engine.Frames (35);
+		Assert.True (clone.GetComponent<tk2dSprite> ().color.a > 0.5f);
+		Assert.True (framesUntil (() => built == 1, 0.5));
+		var renderers = clone.GetComponent<Action_Slideshow> ().slideshowRenderers;
+		Assert.NotEqual (renderers[0].enabled, renderers[1].enabled);
+	}
 }
