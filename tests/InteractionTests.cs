@@ -157,4 +157,30 @@ public class InteractionTests : BootTest {
 		Assert.False (inventoryOpen.checkConditionItem ());
 		Assert.False (moving.checkConditionItem ());
 	}
+
+	[Fact]
+	public void TheOlderPerceptionSetFocusesHighlightsAndInteractsWhereASceneUsesIt () {
+		var jim = Manager.player.gameObject;
+		var perception = jim.AddComponent<PlayerPerception> ();
+		perception.speaker = Manager.player.getSpeakerComponent ();
+		perception.headLookController = jim.GetComponent<HeadLookController> ();
+		jim.AddComponent<CtrlMouseLook> ().layerMask = 1 | 1 << LayerMask.NameToLayer ("Highlight");
+		jim.AddComponent<CtrlFocusHighlight> ();
+		jim.AddComponent<CtrlInteractionDistance> ().spotLayer = 1 | 1 << LayerMask.NameToLayer ("Highlight");
+		jim.AddComponent<CtrlNormalHighlight> ();
+		jim.AddComponent<CtrlPlayerInteract> ();
+		var cup = thing ("cup", new Vector3 (0, 0.5f, 1.5f), new InteractionElement { giveItem = "cup" });
+		pointAt (cup);
+		Assert.Same (cup, perception.focusInteraction);
+		Assert.True (perception.focusInRange);
+		Assert.Same (cup.transform, perception.headLookController.targetTransform);
+		Assert.Contains (cup, perception.highlightNormal);
+		Assert.Equal (LayerMask.NameToLayer ("Highlight"), cup.gameObject.layer);
+		Assert.True (perception.speaker.isDisplaying ());
+		Input.SetHeld ("Fire1", true);
+		Engine.Frame ();
+		Input.SetHeld ("Fire1", false);
+		Engine.Frames (2);
+		Assert.Contains ("cup", Manager.player.getInventory ());
+	}
 }
