@@ -122,4 +122,52 @@ public class PuzzleTests : BootTest {
 		enable (eye);
 		Assert.True (Vector3.Angle (eye.transform.forward, Manager.player.getSpeakerComponent ().headbone.position - eye.transform.position) < 1);
 	}
+
+	[Fact]
+	public void TheReceiverLinkerEmpowersTheItemBreaksOnDistanceOrObstaclesAndOnceLinkedPassesPowerOn () {
+		var a = new GameObject ("tesla").AddComponent<ElectricityReceiver> ();
+		a.startActionChains = new CtrlFinite[] { wait (), wait () };
+		a.stopActionChains = new CtrlFinite[] { wait (), wait () };
+		var b = new GameObject ("lamp").AddComponent<ElectricityReceiver> ();
+		b.startActionChains = new CtrlFinite[] { wait () };
+		b.stopActionChains = new CtrlFinite[] { wait () };
+		var bolts = new GameObject ("bolts").AddComponent<BoltEffect> ();
+		ParticleSystem particles () { return new GameObject ("particles").AddComponent<ParticleSystem> (); }
+		bolts.bolt1Flash = particles (); bolts.bolt2Flash = particles (); bolts.bolt1Brzl = particles (); bolts.bolt2Brzl = particles ();
+		var linker = new GameObject ("linker").AddComponent<ReceiverLinker> ();
+		linker.electricityReceiverA = a;
+		linker.electricityReceiverB = b;
+		linker.teslaObject = a.gameObject;
+		linker.teslaObject.transform.position = new Vector3 (0, 1, 3);
+		linker.empoweredItemObject = new GameObject ("glowingFork");
+		linker.empoweredItemObject.SetActive (false);
+		linker.effectboltTesla = new GameObject ("boltA").transform;
+		linker.effectboltPlayer = new GameObject ("boltB").transform;
+		linker.normalItem = "fork";
+		linker.empoweredItem = "glowingFork";
+		linker.breakLayer = 1;
+		linker.boltEffect = bolts;
+		var control = new GameObject ("link").AddComponent<CtrlReceiverLinker> ();
+		control.receiverLinker = linker;
+		Engine.Frame ();
+		Manager.player.addItem ("fork");
+		enable (control);
+		Assert.Contains ("glowingFork", Manager.player.getInventory ());
+		Assert.True (linker.effectboltTesla.gameObject.activeSelf);
+		Assert.Equal (0.5f, bolts.bolt1Flash.startSize);
+		var wall = new GameObject ("wall");
+		wall.AddComponent<BoxCollider> ().size = new Vector3 (4, 4, 0.2f);
+		wall.transform.position = new Vector3 (0, 1, 1.5f);
+		Engine.Frames (2);
+		Assert.False (control.isTicking);
+		Assert.Contains ("fork", Manager.player.getInventory ());
+		wall.SetActive (false);
+		enable (control);
+		linker.empoweredItemObject.SetActive (true);
+		Engine.Frames (2);
+		Assert.True (linker.linked);
+		a.powerLevel = 1;
+		Engine.Frames (2);
+		Assert.Equal (1, b.powerLevel);
+	}
 }
