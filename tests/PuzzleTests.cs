@@ -170,4 +170,28 @@ public class PuzzleTests : BootTest {
 		Engine.Frames (2);
 		Assert.Equal (1, b.powerLevel);
 	}
+
+	[Fact]
+	public void ARunningFlyCirclesDodgesThePlayerAndIsCaughtInAFixedNet () {
+		GameObject point (string name, float x, float z) { var g = new GameObject (name); g.transform.position = new Vector3 (x, 0, z); return g; }
+		RunningFlyWaypoint wp (string name, float x, float z) { return new RunningFlyWaypoint { normalWP = point (name, x, z), alterWP = point (name + "Alt", x, z + 3) }; }
+		var hit = wait ();
+		var caught = wait ();
+		var fly = new GameObject ("fly").AddComponent<CtrlRunningFly> ();
+		fly.transform.position = new Vector3 (-6, 0, 0);
+		fly.circleWaypoints = new[] { wp ("Waypoint0", -6, 0), wp ("Waypoint1", -3, 0), wp ("Waypoint2", 3, 0), wp ("Waypoint0StartJump", 6, 0) };
+		fly.jumpWaypoints = new[] { wp ("WaypointJump1JumpNow", 8, 0), wp ("WaypointJump4Net", 10, 0), wp ("WaypointJump5", 12, 0) };
+		fly.hitJimChain = hit;
+		fly.flyInNetChain = caught;
+		fly.flyNetFixed = new GameObject ("net");
+		fly.flyInNet = new GameObject ("netWithFly");
+		fly.flyInNet.SetActive (false);
+		Manager.player.transform.position = new Vector3 (3.6f, 0, 0);
+		Assert.True (framesUntil (() => Manager.triggerControllers.Contains (hit), 3));
+		Assert.True (framesUntil (() => fly.transform.position.z > 1, 2));
+		Manager.player.transform.position = new Vector3 (0, 0, -20);
+		Assert.True (framesUntil (() => !fly.gameObject.activeSelf, 15));
+		Assert.True (fly.flyInNet.activeSelf && !fly.flyNetFixed.activeSelf);
+		Assert.Contains (caught, Manager.triggerControllers);
+	}
 }
