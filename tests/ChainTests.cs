@@ -227,4 +227,68 @@ public class ChainTests : BootTest {
 		Assert.Equal (Gamestate.PAUSE, Manager.state);
 		Assert.Equal (Menustate.OPTIONS, Manager.menu.getMenuState ());
 	}
+
+	[Fact]
+	public void PlayerAndInteractionStepsSwitchWhatTheyName () {
+		var cup = new GameObject ("cup").AddComponent<Interaction> ();
+		cup.gameObject.AddComponent<BoxCollider> ();
+		cup.transform.position = new Vector3 (0, 0.5f, 1.5f);
+		cup.elements = new[] { new InteractionElement { giveItem = "cup" } };
+		var other = new GameObject ("other").AddComponent<Interaction> ();
+		other.elements = new[] { new InteractionElement { giveItem = "saucer" } };
+		var set = new GameObject ("set").AddComponent<InteractionCollection> ();
+		set.interactionList = new[] { cup, other };
+		var noLook = step<EnableHeadlookController> ();
+		noLook.disable = true;
+		var freeze = step<EnablePlayerController> ();
+		var off = step<EnableInteractionObject> ();
+		off.interactionObjects = new InteractionObject[] { cup };
+		var cursor = step<SetInteractionCursor> ();
+		cursor.interactionObjects = new InteractionObject[] { other };
+		cursor.targetCursorType = CursorType.TALK;
+		var next = step<SwitchInteraction> ();
+		next.interactionCollection = set;
+		var use = step<DoInteraction> ();
+		use.interactions = new[] { other };
+		var water = new GameObject ("water").AddComponent<FlowController> ();
+		var flow = step<SetFlowSpeed> ();
+		flow.flowController = water;
+		flow.targetSpeed = 3;
+		var hide = step<DisablePlayerInteraction> ();
+		var camTarget = step<SwitchPlayerCamTarget> ();
+		camTarget.newTarget = cup.transform;
+		camTarget.duration = 5;
+		var platform = new GameObject ("platform").transform;
+		var ride = step<SetPlayerParent> ();
+		ride.parent = platform;
+		Manager.hookTriggerController (sequence<CtrlFiniteSequence> (freeze, noLook, off, cursor, next, use, flow, hide, ride, camTarget));
+		Engine.Frames (25);
+		Assert.Equal (0, Manager.player.GetComponent<HeadLookController> ().effect);
+		Assert.False (Manager.player.GetComponent<CtrlPlayerMovement> ().isTicking);
+		Assert.False (cup.isEnabled);
+		Assert.Equal (CursorType.TALK, other.getFixedMouseCursorType ());
+		Assert.Equal (1, set.activeInteraction);
+		Assert.Contains ("saucer", Manager.player.getInventory ());
+		Assert.Equal (3, water.speed);
+		Assert.False (Manager.player.interactionCollider.enabled);
+		Assert.Same (cup.transform, Manager.ctrlPlayerCam.followTarget);
+		Assert.Same (platform, Manager.player.transform.parent);
+	}
+
+	[Fact]
+	public void WalkTowardsWalksAnotherCharacterAlongItsWaypoints () {
+		var ant = new GameObject ("ant");
+		ant.transform.position = new Vector3 (-3, 0, 6);
+		ant.AddComponent<Animation> ();
+		ant.AddComponent<Character> ();
+		var walker = ant.AddComponent<Walker> ();
+		walker.lookRotationTransform = new GameObject ("look").transform;
+		var goal = new GameObject ("goal").transform;
+		goal.position = new Vector3 (2, 0, 6);
+		var walk = step<WalkTowards> ();
+		walk.walker = walker;
+		walk.waypoints = new[] { goal };
+		Manager.hookTriggerController (walk);
+		Assert.True (framesUntil (() => Vector3.Distance (ant.transform.position, goal.position) < 0.3f, 4));
+	}
 }
