@@ -34,6 +34,7 @@ public static class Program {
 				break;
 			case "joysticks": Input.SetJoystickNames (rest == "" ? new string[0] : rest.Split (';')); break;
 			case "button": GUI.Press (rest); frame (); break;
+			case "button2": GUI.Press (rest, 1); frame (); break;
 			case "type": GUI.Type (int.Parse (parts[1]), string.Join (" ", parts.Skip (2))); frame (); break;
 			case "state": printState (); break;
 			case "quit": Application.Quit (); break;

@@ -123,12 +123,27 @@ public class GameFlowTests : BootTest {
 	}
 
 	[Fact]
-	public void CheatWindowOpensWithCInTheLoop () {
+	public void TheCheatWindowGivesItemsAndTeleportsThePlayer () {
 		newGame ();
+		Manager.itemData.itemTutorial = new[] { new Item { uid = "key" } };
+		Manager.itemData.SendMessage ("Start");
 		press (KeyCode.C);
 		Assert.Contains (GUI.lastFrame, c => c.text == "Cheat Engine");
 		GUI.Press ("Give Items");
+		Engine.Frame ();
+		GUI.Press ("key");
+		Engine.Frame ();
+		Assert.Contains ("key", Manager.player.getInventory ());
+		GUI.Press ("Teleport");
+		Engine.Frame ();
+		int x = System.Linq.Enumerable.Count (GUI.lastFrame, c => c.kind == "textfield") - 3;
+		GUI.Type (x, "5");
+		GUI.Type (x + 1, "1");
+		GUI.Type (x + 2, "7");
+		Engine.Frame ();
+		GUI.Press ("Teleport", 1);
 		Engine.Frames (2);
+		Assert.Equal (new Vector3 (5, 1, 7), Manager.player.transform.position);
 		press (KeyCode.C);
 		Assert.DoesNotContain (GUI.lastFrame, c => c.text == "Cheat Engine");
 	}

@@ -124,7 +124,7 @@ namespace UnityEngine {
 		static List<Control> frame = new List<Control> ();
 		/// The controls of the last whole frame.
 		public static List<Control> lastFrame { get; private set; } = new List<Control> ();
-		static readonly List<string> pressed = new List<string> ();
+		static readonly List<(string caption, int nth)> pressed = new List<(string, int)> ();
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string> ();
 		static int textFields;
 
@@ -135,8 +135,8 @@ namespace UnityEngine {
 		internal static void beginFrame () { frame = new List<Control> (); textFields = 0; }
 		internal static void endFrame () { lastFrame = frame; pressed.Clear (); typed.Clear (); }
 
-		/// Host side: the next frame's button with this caption returns true once.
-		public static void Press (string caption) { pressed.Add (caption); }
+		/// Host side: the next frame's button with this caption (its nth one, from 0, where several share it) returns true once.
+		public static void Press (string caption, int nth = 0) { pressed.Add ((caption, nth)); }
 		/// Host side: the next frame's text field number index (from 0) returns this text.
 		public static void Type (int index, string text) { typed[index] = text; }
 
@@ -148,8 +148,10 @@ namespace UnityEngine {
 		public static void DrawTexture (Rect r, Texture t) { add ("texture", r, t != null ? t.name : ""); }
 		public static bool Button (Rect r, Texture t) { return Button (r, t != null ? t.name : ""); }
 		public static bool Button (Rect r, string text) {
+			text = text ?? "";
+			int nth = frame.Count (c => c.kind == "button" && c.text == text);
 			add ("button", r, text);
-			return pressed.Remove (text ?? "");
+			return pressed.Remove ((text, nth));
 		}
 		public static string TextField (Rect r, string text, int maxLength) {
 			int index = textFields++;
