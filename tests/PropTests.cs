@@ -99,4 +99,33 @@ public class PropTests : BootTest {
 		Engine.Frame ();
 		Assert.Contains (GUI.lastFrame, c => c.kind == "texture");
 	}
+
+	[Fact]
+	public void TheMenuRendersTheGameIntoItsTextureGuiThingsSitByTheGuiCameraAndCostumesAreSaved () {
+		Manager.menu.addMenuBorder ();
+		var image = Manager.menu.renderTexture.GetComponent<RenderImage> ();
+		Assert.True (image.isRendering);
+		Assert.NotNull (image.cameraToRender.targetTexture);
+		Assert.Same (image.cameraToRender.targetTexture, image.materialWithTheTexture.mainTexture);
+		Assert.Equal (0, Camera.main.cullingMask);
+		Manager.menu.removeMenuBorder ();
+		Assert.Null (image.cameraToRender.targetTexture);
+		Assert.NotEqual (0, Camera.main.cullingMask);
+
+		var hint = new GameObject ("hint").AddComponent<SetGUIPosition> ();
+		hint.offset = new Vector3 (1, 2, 5);
+		Engine.Frame ();
+		Assert.Equal (Manager.guiCamera.transform.position + new Vector3 (1, 2, 5), hint.transform.position);
+
+		var costume = Manager.player.GetComponent<CharacterCostume> ();
+		costume.costumeParts = new[] { new CostumePart { itemId = "goggles", itemObj = new GameObject[0] }, new CostumePart { itemId = "wool", itemObj = new GameObject[0] } };
+		costume.wearPart ("wool");
+		Manager.saveGameData.saveGame ("slot2");
+		costume.unwearPart ("wool");
+		costume.wearPart ("goggles");
+		Manager.saveGameData.loadGame ("slot2");
+		Assert.True (framesUntil (() => log.Contains ("Game successfully loaded.")));
+		Assert.True (costume.wearsPart ("wool"));
+		Assert.False (costume.wearsPart ("goggles"));
+	}
 }

@@ -141,4 +141,27 @@ public class StepEffectTests : BootTest {
 		Assert.True (framesUntil (() => !pan.isTicking, 3));
 		Assert.Equal (GUICamera.GUICamState.Gameview, Manager.guiCamera.state);
 	}
+
+	[Fact]
+	public void SoundElementStepsAndCharacterAnimationsRunThroughTheirComponents () {
+		var hum = placed<SoundElement> (e => e.audioID = "hum");
+		var play = step<PlaySoundElement> ();
+		play.soundElement = hum;
+		run (play);
+		Assert.True (hum.isPlaying ());
+		var stop = step<StopSoundElement> ();
+		stop.soundElement = hum;
+		run (stop);
+		Assert.False (hum.isPlaying ());
+		var bug = new GameObject ("bug");
+		var clips = bug.AddComponent<Animation> ();
+		clips.AddClip (new AnimationClip { name = "wave", length = 0.5f }, "wave");
+		var character = bug.AddComponent<Character> ();
+		var wave = step<PlayCharacterAnimation> ();
+		wave.character = character;
+		wave.clip = clips.GetClip ("wave");
+		run (wave);
+		Assert.True (character.isPlayingAnimation ("wave"));
+		Assert.True (framesUntil (() => !wave.isTicking, 1));
+	}
 }
