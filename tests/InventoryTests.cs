@@ -63,6 +63,11 @@ public class InventoryTests : BootTest {
 		Assert.True (framesUntil (() => Manager.inventory.isOpen (), 1));
 		press (KeyCode.E);
 		Assert.True (framesUntil (() => Manager.inventory.inventoryState == InventoryState.CLOSED, 1));
+		press (KeyCode.I);
+		Assert.True (framesUntil (() => Manager.inventory.isOpen (), 1));
+		mouseOnSlot (slot (0));
+		Input.SetMousePosition (new Vector3 (640, 600, 0));
+		Assert.True (framesUntil (() => Manager.inventory.inventoryState == InventoryState.CLOSED, 1));
 		Input.SetAxis ("Mouse ScrollWheel", 1);
 		Engine.Frame ();
 		Input.SetAxis ("Mouse ScrollWheel", 0);

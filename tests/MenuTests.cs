@@ -102,4 +102,24 @@ public class MenuTests : BootTest {
 		Manager.menu.endGame ();
 		Assert.True (Engine.quitRequested);
 	}
+
+	[Fact]
+	public void WithAGamepadTheStickMovesTheSelectionAndItsButtonClicks () {
+		Input.SetJoystickNames ("pad");
+		Input.SetAxis ("X axis", 0.5f);
+		Engine.Frames (2);
+		Input.SetAxis ("X axis", 0);
+		Engine.Frames (2);
+		Assert.True (Manager.settings.controllerEnabled);
+		Assert.Equal ("start", Manager.uiController.getSelector ().getSelected ().name);
+		Input.SetAxis ("5th axis", -1);
+		Engine.Frame ();
+		Input.SetAxis ("5th axis", 0);
+		Engine.Frames (2);
+		Assert.Equal ("load", Manager.uiController.getSelector ().getSelected ().name);
+		press ("joystick button 0");
+		Assert.Equal (Menustate.LOAD, Manager.menu.getMenuState ());
+		press ("joystick button 1");
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+	}
 }
