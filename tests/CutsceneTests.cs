@@ -27,7 +27,8 @@ public class CutsceneTests : BootTest {
 		prefab ("Cutscene_Kitchen", "Cutscene_Intro_JourneyOfARoach", 1);
 		var after = new GameObject ("after").AddComponent<Wait> ();
 		after.duration = 5;
-		play ("Cutscene_Kitchen", after);
+		AudioController.SetCategoryVolume ("Music", 0.2f);
+		play ("Cutscene_Kitchen", after).fadeMusic = true;
 		Engine.Frames (2);
 		Assert.True (Manager.guiCamera.isTransitioning ());
 		Assert.True (framesUntil (() => Manager.state == Gamestate.CUTSCENE, 2));
@@ -35,11 +36,14 @@ public class CutsceneTests : BootTest {
 		Assert.NotNull (playing);
 		Assert.True (playing.playing);
 		Assert.True (framesUntil (() => Manager.inputMediatorController.getState () == MediatorState.CUTSCENE, 0.5));
+		Assert.Equal (Manager.settings.soundMusicVolume, AudioController.GetCategoryVolume ("Music"));
 		Assert.True (framesUntil (() => Manager.state == Gamestate.LOOP, 2));
 		Assert.Null (playing);
 		Assert.True (Manager.diary.cutscenes[0].unlocked);
 		Assert.Contains (after, Manager.triggerControllers);
 		Assert.Equal (GUICamera.GUICamState.Gameview, Manager.guiCamera.state);
+		Engine.Frames (2);
+		Assert.Equal (0, AudioController.GetCategoryVolume ("Music"));
 	}
 
 	[Fact]
