@@ -102,4 +102,15 @@ public class SpeechDiaryTests : BootTest {
 		Engine.Frames (3);
 		Assert.True (symbol.activeSelf);
 	}
+
+	[Fact]
+	public void ABubbleNearTheScreensEdgeTurnsItsCornerAway () {
+		Engine.Frames (120);
+		Manager.hookTriggerController (say (5));
+		Engine.Frames (90);
+		Assert.Equal ("SB_Thinking_TR", bubbleSprite);
+		jim.headbone.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width - 100, Screen.height / 2, 5));
+		Engine.Frames (10);
+		Assert.Equal ("SB_Thinking_TL", bubbleSprite);
+	}
 }
