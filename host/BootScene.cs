@@ -221,8 +221,8 @@ public static class BootScene {
 		popups.msgPopup = child<MsgPopup> (popups.gameObject, "MsgPopup");
 		popups.msgPopup.textMesh = textMesh (popups.msgPopup.gameObject, "text", "");
 		foreach (var choice in new[] { "acceptPopup", "discardPopup" }) {
-			var b = target (button (choice, choice, ""), popups.msgPopup.gameObject, -1);
-			b.param = "";
+			var b = button (choice, choice, "");
+			b.targetObject = popups.msgPopup.gameObject;
 			b.transform.parent = popups.msgPopup.transform;
 			b.transform.localPosition = new Vector3 (choice == "acceptPopup" ? -2 : 2, -1, -0.1f);
 			popups.msgPopup.selecteableElements.Add (b);
