@@ -52,19 +52,24 @@ namespace UnityEngine {
 			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled && !m.started) {
 				m.started = true; callMessage (m, "Start", null, false);
 			}
-			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled) callMessage (m, "FixedUpdate", null, false);
+			send ("FixedUpdate");
 			Physics.step ();
-			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled && m.started) callMessage (m, "Update", null, false);
+			send ("Update");
 			stepCoroutines ();
-			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled && m.started) callMessage (m, "LateUpdate", null, false);
+			send ("LateUpdate");
 			foreach (var c in components<Animation> ()) c.step (Time.deltaTime);
 			GUI.beginFrame ();
-			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled && m.started) callMessage (m, "OnGUI", null, false);
+			send ("OnGUI");
 			GUI.endFrame ();
 			var actions = endOfFrame.ToList (); endOfFrame.Clear ();
 			foreach (var a in actions) a ();
 			var queue = destroyQueue.ToList (); destroyQueue.Clear ();
 			foreach (var o in queue) destroyNow (o);
+		}
+
+		// a frame message to every enabled, started script of an active object
+		static void send (string message) {
+			foreach (var b in behaviours ()) if (b is MonoBehaviour m && m.enabled && m.started) callMessage (m, message, null, false);
 		}
 
 		static IEnumerable<Behaviour> behaviours () {
