@@ -104,11 +104,12 @@ namespace UnityEngine {
 			var comp = construct (type, go);
 			if (comp is MonoBehaviour) fillSerialized (comp, 0);
 			go.components.Add (comp);
-			if (comp is Behaviour b && go.activeInHierarchy) {
-				if (loading > 0) awakeQueue.Add (b); else awake (b);
-			}
+			if (comp is Behaviour b && go.activeInHierarchy) wake (b);
 			return comp;
 		}
+
+		// wakes a behaviour now, or once the scene being built stands
+		static void wake (Behaviour b) { if (loading > 0) awakeQueue.Add (b); else awake (b); }
 
 		static void awake (Behaviour b) {
 			if (b.awoken || b.destroyed || !b.gameObject.activeInHierarchy) return;
@@ -127,7 +128,7 @@ namespace UnityEngine {
 				bool now = b.gameObject.activeInHierarchy;
 				if (now == before[i] || b.destroyed) continue;
 				if (now) {
-					if (!b.awoken) { if (loading > 0) awakeQueue.Add (b); else awake (b); }
+					if (!b.awoken) wake (b);
 					else if (b.enabled) callMessage (b, "OnEnable", null, false);
 				} else {
 					if (b.awoken && b.enabled) callMessage (b, "OnDisable", null, false);
@@ -179,7 +180,7 @@ namespace UnityEngine {
 				if (pair.Key is Component from && !(from is Transform)) ((Component)pair.Value).copyFrom (from, remap);
 			var behaviours = clone.GetComponentsInChildren<Behaviour> (true);
 			foreach (var b in behaviours)
-				if (b.gameObject.activeInHierarchy) { if (loading > 0) awakeQueue.Add (b); else awake (b); }
+				if (b.gameObject.activeInHierarchy) wake (b);
 			return clone;
 		}
 
