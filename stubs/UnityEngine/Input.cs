@@ -42,7 +42,6 @@ namespace UnityEngine {
 		public static bool GetKeyUp (KeyCode key) { return up (key.ToString ()); }
 		public static bool GetButton (string name) { return current.Contains (name); }
 		public static bool GetButtonUp (string name) { return up (name); }
-		public static bool GetMouseButton (int button) { return current.Contains ("mouse " + button); }
 		public static bool GetMouseButtonDown (int button) { return down ("mouse " + button); }
 		public static bool GetMouseButtonUp (int button) { return up ("mouse " + button); }
 		static bool down (string name) { return current.Contains (name) && !previous.Contains (name); }

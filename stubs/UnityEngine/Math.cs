@@ -4,10 +4,9 @@ using System;
 namespace UnityEngine {
 
 	public static class Mathf {
-		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Rad2Deg = 180f / PI;
-		public const float Deg2Rad = PI / 180f;
+		public const float Rad2Deg = 180f / (float)Math.PI;
+		public const float Deg2Rad = (float)Math.PI / 180f;
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
@@ -21,8 +20,6 @@ namespace UnityEngine {
 		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
 		public static float Sin (float f) { return (float)Math.Sin (f); }
-		public static float Cos (float f) { return (float)Math.Cos (f); }
-		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float SmoothDamp (float current, float target, ref float velocity, float smoothTime) {
 			return SmoothDamp (current, target, ref velocity, smoothTime, Infinity, Time.deltaTime);
 		}
@@ -251,7 +248,6 @@ namespace UnityEngine {
 		public static Color magenta { get { return new Color (1, 0, 1); } }
 		public static Color yellow { get { return new Color (1, 0.92f, 0.016f); } }
 		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f); } }
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 		public static bool operator == (Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator != (Color x, Color y) { return !(x == y); }
 		public override bool Equals (object o) { return o is Color c && this == c; }
@@ -262,7 +258,6 @@ namespace UnityEngine {
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public bool Contains (Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 	}
 
 	public struct Bounds {
@@ -324,7 +319,6 @@ namespace UnityEngine {
 		internal static void seed (int s) { random = new System.Random (s); }
 		public static float Range (float min, float max) { return min + (float)random.NextDouble () * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : random.Next (min, max); }
-		public static float value { get { return (float)random.NextDouble (); } }
 	}
 
 	public struct GradientColorKey {

@@ -45,7 +45,6 @@ namespace UnityEngine {
 		bool instanced;
 		public bool enabled { get; set; } = true;
 		public Material[] sharedMaterials { get { return shared.ToArray (); } set { shared = value.ToArray (); instanced = false; } }
-		public Material sharedMaterial { get { return shared.FirstOrDefault (); } set { sharedMaterials = new[] { value }; } }
 		// the first access gives this renderer its own copies, as Unity does
 		public Material[] materials {
 			get {
@@ -321,7 +320,6 @@ namespace UnityEngine {
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) {}
 		public static void DrawLine (Vector3 start, Vector3 end, Color color, float duration) {}
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color) {}
-		public static void Log (object message) { write ("", message); }
 		public static void LogError (object message) { write ("Error: ", message); }
 		public static void LogWarning (object message) { write ("Warning: ", message); }
 		static void write (string prefix, object message) {
