@@ -94,6 +94,5 @@ public class AudioController : MonoBehaviour {
 		var c = instance == null ? null : instance.AudioCategories.FirstOrDefault (x => x.Name == name);
 		if (c != null) c.Volume = volume;
 	}
-	public static float GetGlobalVolume () { return globalVolume; }
 	public static void SetGlobalVolume (float volume) { globalVolume = volume; }
 }

@@ -59,8 +59,7 @@ public class tk2dTextMesh : MonoBehaviour {
 	public tk2dFontData font;
 	public TextAnchor anchor = TextAnchor.UpperLeft;
 	public Color color = Color.white;
-	/// What the last Commit showed.
-	public string committedText { get; private set; } = "";
 	public string text { get { return _text; } set { _text = value; } }
-	public void Commit () { committedText = _text; }
+	// the mesh would be rebuilt here; nothing is drawn
+	public void Commit () {}
 }

@@ -44,7 +44,6 @@ namespace UnityEngine {
 
 	public class Collision {
 		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
@@ -81,9 +80,8 @@ namespace UnityEngine {
 						Engine.broadcast (a.gameObject, "OnTriggerEnter", b);
 						Engine.broadcast (b.gameObject, "OnTriggerEnter", a);
 					} else {
-						Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-						Engine.broadcast (a.gameObject, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rel });
-						Engine.broadcast (b.gameObject, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rel });
+						Engine.broadcast (a.gameObject, "OnCollisionEnter", new Collision { collider = b });
+						Engine.broadcast (b.gameObject, "OnCollisionEnter", new Collision { collider = a });
 						if (ra != null && !ra.isKinematic) ra.velocity = Vector3.zero;
 						if (rb != null && !rb.isKinematic) rb.velocity = Vector3.zero;
 					}

@@ -29,7 +29,6 @@ namespace UnityEngine {
 		public bool HasProperty (string name) { return properties.ContainsKey (name); }
 		public Color GetColor (string name) { return properties.TryGetValue (name, out var v) && v is Color c ? c : Color.black; }
 		public void SetColor (string name, Color value) { properties[name] = value; }
-		public float GetFloat (string name) { return properties.TryGetValue (name, out var v) && v is float f ? f : 0; }
 		public void SetFloat (string name, float value) { properties[name] = value; }
 		public Texture GetTexture (string name) { return properties.TryGetValue (name, out var v) ? v as Texture : null; }
 		public void SetTexture (string name, Texture value) { properties[name] = value; }
