@@ -30,6 +30,10 @@ public class InputWalkTests : BootTest {
 		Engine.Frames (30);
 		Assert.True (player.x < -1);
 		Input.SetAxis ("Horizontal", 0);
+		Input.SetAxis ("Vertical", -1);
+		Engine.Frames (30);
+		Assert.True (player.z < 2);
+		Input.SetAxis ("Vertical", 0);
 		Engine.Frames (5);
 		Assert.True (Manager.player.isPlayingAnimation ("idle"));
 	}

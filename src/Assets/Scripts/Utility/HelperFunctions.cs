@@ -62,13 +62,13 @@ public static class HelperFunctions {
 		return Quaternion.AngleAxis (maxDegrees, axis) * from;
 	}
 
-	// sphere casts from 'to' along (from - to) turned around axis in 'rays' steps; the first hit wins
+	// sphere casts from 'to' along (from - to) turned around axis in 'rays' steps; the first hit the walk heads into wins
 	public static bool SphereRingcast (float radius, float skinWidth, Vector3 from, Vector3 to, int rays, out RaycastHit hit, Vector3 axis, LayerMask layers) {
 		Vector3 offset = from - to;
 		float length = offset.magnitude + skinWidth;
 		for (int i = 0; i < rays; i++) {
 			Vector3 direction = Quaternion.AngleAxis (360f * i / rays, axis) * offset;
-			if (Physics.SphereCast (to, radius, direction, out hit, length, layers)) {
+			if (Physics.SphereCast (to, radius, direction, out hit, length, layers) && Vector3.Dot (hit.normal, offset) <= 0f) {
 				return true;
 			}
 		}
