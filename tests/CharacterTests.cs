@@ -146,31 +146,33 @@ public class CharacterTests : BootTest {
 	}
 
 	[Fact]
-	public void AScriptedCharacterWalksItsWaypointsProcessesThemAndEnds () {
+	public void AScriptedCharacterWalksTheWaypointsOfEachSectionProcessesThemAndEnds () {
 		var first = new GameObject ("wp1").AddComponent<Waypoint> ();
 		first.transform.position = new Vector3 (2, 0, 6);
+		var second = new GameObject ("wp2").AddComponent<Waypoint> ();
+		second.transform.position = new Vector3 (2, 0, 8);
+		first.nextWaypoint = second;
+		var nextSection = new GameObject ("wp3").AddComponent<Waypoint> ();
+		nextSection.transform.position = new Vector3 (-1, 0, 8);
 		var done = new GameObject ("done");
 		done.SetActive (false);
 		var show = step<ActivateGameObject> ();
 		show.gameObjects = new[] { done };
 		show.targetActive = true;
-		first.actionSequence = show;
-		var second = new GameObject ("wp2").AddComponent<Waypoint> ();
-		second.transform.position = new Vector3 (2, 0, 8);
-		first.nextWaypoint = second;
+		nextSection.actionSequence = show;
 		var npc = placed<CtrlScriptedCharacter> (c => {
 			c.gameObject.AddComponent<Animation> ();
 			c.gameObject.AddComponent<Character> ();
 			var sc = c.gameObject.AddComponent<ScriptedCharacter> ();
-			sc.firstWaypoints = new[] { first };
+			sc.firstWaypoints = new[] { first, nextSection };
 			sc.speaker = speakerLikeJims (c.gameObject);
 			sc.state = ScriptedCharacterState.LOOKING_FOR_WAYPOINT;
 			c.gameObject.AddComponent<Walker> ().lookRotationTransform = new GameObject ("look").transform;
 		});
 		npc.transform.position = new Vector3 (-2, 0, 6);
+		Assert.True (framesUntil (() => Vector3.Distance (npc.transform.position, second.transform.position) < 0.3f, 5));
 		Assert.True (framesUntil (() => done.activeSelf, 5));
-		Assert.True (Vector3.Distance (npc.transform.position, first.transform.position) < 0.3f);
+		Assert.True (Vector3.Distance (npc.transform.position, nextSection.transform.position) < 0.3f);
 		Assert.True (framesUntil (() => npc.scriptedCharacter.state == ScriptedCharacterState.END, 5));
-		Assert.True (Vector3.Distance (npc.transform.position, second.transform.position) < 0.3f);
 	}
 }

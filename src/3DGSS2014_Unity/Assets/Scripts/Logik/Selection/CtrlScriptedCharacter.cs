@@ -72,6 +72,7 @@ public class CtrlScriptedCharacter : CtrlBase {
 				break;
 			case ScriptedCharacterState.INIT_NEXT_SECTIONS:
 				//Sektion initialiseren.
+				scriptedCharacter.changeState(ScriptedCharacterState.LOOKING_FOR_WAYPOINT);
 				scriptedCharacter.initSection();
 				break;
 			case ScriptedCharacterState.END:
