@@ -183,7 +183,7 @@ public static class BootScene {
 		menuItems (menu.mainMenuContainer, menuObject, button ("start", "startGame", "menu_start"), button ("load", "openLoad", "menu_load"),
 			button ("options", "openOptions", "menu_options"), button ("howto", "openHowTo", "menu_howto"),
 			button ("achievements", "openAchivements", "menu_achievements"), button ("credits", "openCredits", "menu_credits"),
-			button ("quit", "quitGame", "menu_quit"));
+			button ("quit", "endGame", "menu_quit"));
 		add<Version> (obj ("Version", menu.mainMenuContainer.gameObject));
 		textMesh (menu.mainMenuContainer.transform.FindChild ("Version").gameObject, "text", "");
 		menuItems (menu.inGameMenuContainer, menuObject, button ("continue", "continueGame", "menu_continue"), button ("save", "openSave", "menu_save"),
@@ -203,10 +203,12 @@ public static class BootScene {
 		credits.subTitlePreset = preset ("subTitlePreset", menuObject);
 		credits.textCurveTarget = obj ("textCurveTarget", menu.creditsMenuContainer.gameObject);
 		menuItems (menu.achivementsMenuContainer, menuObject);
-		var howTo = add<MenuHowTo> (menuObject);
-		howTo.howToPageArray = Enumerable.Range (1, 3).Select (i => obj ("page" + i, menu.howToMenuContainer.gameObject)).ToArray ();
-		howTo.arrowLeft = obj ("arrowLeft", menu.howToMenuContainer.gameObject);
-		howTo.arrowRight = obj ("arrowRight", menu.howToMenuContainer.gameObject);
+		var howTo = add<MenuHowTo> (menu.howToMenuContainer.gameObject);
+		howTo.howToPageArray = Enumerable.Range (1, 3).Select (i => obj ("page" + i, howTo.gameObject)).ToArray ();
+		var arrows = new[] { button ("arrowLeft", "toLeft", ""), button ("arrowRight", "toRight", "") };
+		menuItems (menu.howToMenuContainer, howTo.gameObject, arrows);
+		howTo.arrowLeft = arrows[0].gameObject;
+		howTo.arrowRight = arrows[1].gameObject;
 		var fonts = add<FontManager> (obj ("FontManager"));
 		fonts.obdalorFonts = new[] { new ObdaLorFont { fontID = "default", fontDataFileName = "fonts/default" } };
 		var font = obj ("fonts/default");
@@ -419,7 +421,9 @@ public static class BootScene {
 	static Toggle toggle (string function) {
 		var go = element (function);
 		textMesh (go, "text", "");
-		sprite (go, "img");
+		var image = sprite (go, "img");
+		image.Collection = add<tk2dSpriteCollectionData> (image.gameObject);
+		image.Collection.spriteNames.AddRange (new[] { "option_checked", "option_unchecked" });
 		var t = add<Toggle> (go);
 		t.functionName = function;
 		return t;

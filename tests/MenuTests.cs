@@ -39,8 +39,11 @@ public class MenuTests : BootTest {
 		press (KeyCode.Keypad4);
 		Assert.Equal (0.8f, Manager.settings.soundMusicVolume, 3);
 		Assert.Equal (0.8f, AudioController.GetCategoryVolume ("Music"), 3);
+		var hotspotImage = find (options ("hotspotToggle"), "img").GetComponent<tk2dSprite> ();
+		Assert.Equal ("option_checked", hotspotImage.Collection.spriteNames[hotspotImage.spriteId]);
 		click (options ("hotspotToggle"));
 		Assert.False (Manager.settings.hotspotsEnabled);
+		Assert.Equal ("option_unchecked", hotspotImage.Collection.spriteNames[hotspotImage.spriteId]);
 		Assert.False (PlayerPrefs.HasKey ("obdalor_soundMusicVolume"));
 		press (KeyCode.Escape);
 		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
@@ -80,26 +83,51 @@ public class MenuTests : BootTest {
 		Assert.Contains ("Special Thanks", lines);
 		press (KeyCode.Escape);
 		click (main ("howto"));
-		var pages = Manager.menu.GetComponent<MenuHowTo> ().howToPageArray;
+		var howTo = Manager.menu.howToMenuContainer;
+		var pages = howTo.GetComponent<MenuHowTo> ().howToPageArray;
 		Assert.Equal (new[] { true, false, false }, pages.Select (p => p.activeSelf));
+		Assert.False (page (howTo, "arrowLeft").gameObject.activeSelf);
+		mouseOn (page (howTo, "arrowRight"));
+		press (KeyCode.Return);
+		Assert.Equal (new[] { false, true, false }, pages.Select (p => p.activeSelf));
+		click (page (howTo, "arrowLeft"));
+		Assert.Equal (new[] { true, false, false }, pages.Select (p => p.activeSelf));
+		// with the gamepad in use, the page opens on the controller's page
+		Input.SetJoystickNames ("pad");
+		Input.SetAxis ("X axis", 0.5f);
+		Engine.Frames (2);
+		Input.SetAxis ("X axis", 0);
+		press ("joystick button 1");
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		press ("joystick button 1");
+		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
+		Engine.Frame ();
+		Assert.Equal (new[] { false, false, true }, pages.Select (p => p.activeSelf));
+		Assert.Equal ("arrowLeft", Manager.uiController.getSelector ().getSelected ().name);
 	}
 
 	[Fact]
-	public void QuitAsksFirstDiscardKeepsTheMenuAndAcceptResetsTheGame () {
-		click (main ("quit"));
+	public void InGameQuitAsksFirstDiscardKeepsTheMenuAndAcceptResetsTheGameThenTheMainMenuQuitEndsIt () {
+		Manager.menu.afterContinueGameTransition ();
+		Engine.Frames (3);
+		press (KeyCode.P);
+		Assert.True (framesUntil (() => Manager.menu.isOpen () && !Manager.guiCamera.isTransitioning ()));
+		var inGameQuit = find (Manager.menu.inGameMenuContainer, "quit");
+		click (inGameQuit);
 		var popup = PopupFactory.getInstance ().msgPopup;
 		Assert.True (popup.gameObject.activeSelf);
 		Assert.Equal ("Do you really want to quit?", popup.textMesh.text);
 		click (find (popup, "discardPopup"));
 		Assert.False (popup.gameObject.activeSelf);
-		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		Assert.Equal (Menustate.INGAME, Manager.menu.getMenuState ());
 		bool reset = false;
 		Manager.eResetGame += () => reset = true;
-		click (main ("quit"));
+		click (inGameQuit);
 		click (find (popup, "acceptPopup"));
 		Assert.True (reset);
 		Assert.Equal (Gamestate.PAUSE, Manager.state);
-		Manager.menu.endGame ();
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		click (main ("quit"));
 		Assert.True (Engine.quitRequested);
 	}
 
