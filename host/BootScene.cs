@@ -98,6 +98,8 @@ public static class BootScene {
 		var animation = add<Animation> (playerObject);
 		foreach (var clip in new[] { "idle", "walk", "walkUp", "walkDown", "idlecrouch" })
 			animation.AddClip (new AnimationClip { name = clip, length = 1, wrapMode = WrapMode.Loop }, clip);
+		foreach (var clip in new[] { "jim_takeItem", "jim_interact", "jim_nope", "jim_combine" })
+			animation.AddClip (new AnimationClip { name = clip, length = 1, wrapMode = WrapMode.Once }, clip);
 		add<SkinnedMeshRenderer> (obj ("Mesh", playerObject));
 		add<HeadLookController> (playerObject);
 		var speaker = add<Speaker> (playerObject);
@@ -118,7 +120,14 @@ public static class BootScene {
 		var player = add<Player> (playerObject);
 		player.interactionCollider = add<BoxCollider> (playerObject);
 		add<Rigidbody> (playerObject).isKinematic = true;
-		add<CharacterCostume> (playerObject);
+		// the costume parts the mirror asks for, each a placeholder that wearing shows
+		var costume = add<CharacterCostume> (playerObject);
+		costume.costumeParts = new[] { "blackwool", "blacktexture", "pilotgoggles", "fakefilter" }.Select (part => {
+			var worn = obj (part, playerObject);
+			worn.SetActive (false);
+			return new CostumePart { itemId = part, itemObj = new[] { worn } };
+		}).ToArray ();
+		add<CtrlCostume> (playerObject).costume = costume;
 		// footsteps that sound by the sound scape the player is in
 		var agent = add<SoundScapeAgent> (playerObject);
 		var footsteps = child<TravelingSound> (playerObject, "Footsteps");
@@ -215,6 +224,11 @@ public static class BootScene {
 		add<tk2dFontData> (font);
 		font.SetActive (false);
 		Engine.resources["fonts/default"] = font;
+		// the intro cutscene that a new game and the diary play: a blank placeholder of a few seconds
+		var intro = add<Cutscene> (obj ("Cutscene_Intro_JourneyOfARoach"));
+		intro.cutsceneName = intro.name;
+		intro.length = 3;
+		Engine.resources[intro.name] = intro.gameObject;
 		var popups = add<PopupFactory> (obj ("PopupFactory", menuObject));
 		popups.popupButton = button ("PopupButton", "", "");
 		popups.popupButton.transform.parent = popups.transform;
@@ -306,6 +320,7 @@ public static class BootScene {
 		// its pages: the intro cutscene's symbol (a button that replays it) and the tutorial's map part
 		var symbol = element ("introSymbol");
 		symbol.transform.parent = diaryObject.transform;
+		symbol.transform.localPosition = new Vector3 (-2, 1, -0.1f);
 		var replay = add<ManagerPlayCutscene> (obj ("replayIntro", symbol));
 		replay.cutsceneName = "Cutscene_Intro_JourneyOfARoach";
 		add<ActionChainButton> (symbol).linkedActionChain = replay;

@@ -110,17 +110,16 @@ public class CharacterTests : BootTest {
 	[Fact]
 	public void WearingShowsThePartsAndTheFlamethrowerLightsFlammablesItReaches () {
 		var costume = Manager.player.GetComponent<CharacterCostume> ();
-		var goggles = new GameObject ("goggles");
-		costume.costumeParts = new[] { new CostumePart { itemId = "goggles", itemObj = new[] { goggles } } };
-		var show = placed<CtrlCostume> (c => c.costume = costume);
+		var goggles = find (Manager.player, "pilotgoggles").gameObject;
 		var wear = step<CtrlFiniteWear> ();
-		wear.itemId = "goggles";
+		wear.itemId = "pilotgoggles";
 		Engine.Frame ();
+		Assert.False (goggles.activeSelf);
 		run (wear);
 		Engine.Frames (2);
-		Assert.True (costume.wearsPart ("goggles") && goggles.activeSelf);
+		Assert.True (costume.wearsPart ("pilotgoggles") && goggles.activeSelf);
 		var unwear = step<CtrlFiniteUnwear> ();
-		unwear.itemId = "goggles";
+		unwear.itemId = "pilotgoggles";
 		Engine.Frame ();
 		run (unwear);
 		Engine.Frames (2);

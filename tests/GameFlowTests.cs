@@ -13,14 +13,16 @@ public class GameFlowTests : BootTest {
 	void newGame () {
 		behindTheLicenceCheck ();
 		click (find (Manager.menu.mainMenuContainer, "start"));
+		Assert.Equal (Gamestate.CUTSCENE, Manager.state);
+		Assert.True (framesUntil (() => Manager.state == Gamestate.LOOP));
+		Engine.Frames (2);
 	}
 
 	[Fact]
 	public void NewGameLoadsTheTutorialAfterTheIntroAndHandsOverToThePlayer () {
 		newGame ();
 		Assert.NotEqual (0, PlaythroughTracker.getInstance ().getCurrentPlayhtrough ());
-		Assert.Contains ("ERROR: Cutscene 'Cutscene_Intro_JourneyOfARoach' could not be loaded.", log);
-		Assert.Equal (Gamestate.LOOP, Manager.state);
+		Assert.True (Manager.diary.cutscenes[0].unlocked);
 		Assert.Equal (Menustate.INGAME, Manager.menu.getMenuState ());
 		Assert.True (Manager.sceneLoader.getLoadedLevelsList ()["tutorial"]);
 		Assert.Contains ("Level 'tutorial' loading done.", log);

@@ -88,6 +88,7 @@ public class InventoryTests : BootTest {
 		Engine.Frames (2);
 		Assert.Equal (new[] { "ab" }, Manager.player.getInventory ());
 		Assert.Contains ("item_ab", shown (0));
+		Assert.True (Manager.player.isPlayingAnimation ("jim_combine"));
 		Assert.True (Manager.player.getSpeakerComponent ().isDisplaying ());
 	}
 

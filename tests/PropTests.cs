@@ -118,14 +118,13 @@ public class PropTests : BootTest {
 		Assert.Equal (Manager.guiCamera.transform.position + new Vector3 (1, 2, 5), hint.transform.position);
 
 		var costume = Manager.player.GetComponent<CharacterCostume> ();
-		costume.costumeParts = new[] { new CostumePart { itemId = "goggles", itemObj = new GameObject[0] }, new CostumePart { itemId = "wool", itemObj = new GameObject[0] } };
-		costume.wearPart ("wool");
+		costume.wearPart ("blackwool");
 		Manager.saveGameData.saveGame ("slot2");
-		costume.unwearPart ("wool");
-		costume.wearPart ("goggles");
+		costume.unwearPart ("blackwool");
+		costume.wearPart ("pilotgoggles");
 		Manager.saveGameData.loadGame ("slot2");
 		Assert.True (framesUntil (() => log.Contains ("Game successfully loaded.")));
-		Assert.True (costume.wearsPart ("wool"));
-		Assert.False (costume.wearsPart ("goggles"));
+		Assert.True (costume.wearsPart ("blackwool"));
+		Assert.False (costume.wearsPart ("pilotgoggles"));
 	}
 }

@@ -68,6 +68,12 @@ public class SpeechDiaryTests : BootTest {
 		Engine.Frames (5);
 		Assert.Contains ("Antlike_unequal_T", jim.bubble.contentSprite);
 		Assert.Equal (jim.bubble.contentSprite.Length, jim.bubble.imageLayerCount);
+		Assert.True (framesUntil (() => !mirror.isTicking));
+		var costume = Manager.player.GetComponent<CharacterCostume> ();
+		foreach (var part in new[] { "blackwool", "blacktexture", "pilotgoggles", "fakefilter" }) costume.wearPart (part);
+		Manager.hookTriggerController (mirror);
+		Engine.Frames (5);
+		Assert.Equal (new[] { "Antlike_ant_T", "Antlike_but_ready_T", "Antlike_belly_ready_T", "Antlike_head_ready_T", "Antlike_equal_T" }, jim.bubble.contentSprite);
 	}
 
 	[Fact]
@@ -92,6 +98,12 @@ public class SpeechDiaryTests : BootTest {
 		Manager.player.transform.position = new Vector3 (20, 40, 0);
 		Engine.Frames (2);
 		Assert.Equal (new Vector3 (1, 2, 0), Manager.diary.playerSymbolTransform.localPosition);
+		// the intro's symbol replays it
+		mouseOn (symbol.GetComponent<ActionChainButton> ());
+		Assert.Same (symbol, Manager.uiController.getSelector ().getSelected ().gameObject);
+		press ("mouse 0");
+		Assert.True (framesUntil (() => Manager.state == Gamestate.CUTSCENE, 3));
+		Assert.True (framesUntil (() => Manager.inputMediatorController.getState () == MediatorState.DIARY));
 		press (KeyCode.Escape);
 		Assert.True (framesUntil (() => Manager.diary.state == DiaryState.CLOSED, 1));
 
