@@ -86,6 +86,11 @@ public static class BootScene {
 			audio.AudioCategories.Add (new AudioCategory { Name = category });
 		foreach (var steps in new[] { "steps_default", "steps_indoor", "steps_outdoor" })
 			audio.AudioCategories[2].AudioItems.Add (new AudioItem { Name = steps, MinTimeBetweenPlayCalls = 0, subItems = { new AudioSubItem { ClipLength = 0.4f } } });
+		// the ids the game's code plays by default, and the menu's music: blank placeholders
+		foreach (var sound in new[] { "Interaction:take_cup", "Interaction:Interaction_01", "Interaction:crane_hit", "Interaction:pickUp_02",
+			"Interaction:pickUp_03", "Jim:Jim_no", "Jim:Jim_wonder", "Jim:Jim_lookAt", "Jim:openBubble_01", "Menu:menu_01" })
+			audio.AudioCategories.First (c => c.Name == sound.Split (':')[0]).AudioItems.Add (new AudioItem { Name = sound.Split (':')[1] });
+		audio.AudioCategories[0].AudioItems.Add (new AudioItem { Name = "menu_music", subItems = { new AudioSubItem { ClipLength = 60 } } });
 
 		// the player
 		LayerMask.layers["InteractivePlayer"] = 8;
@@ -173,6 +178,7 @@ public static class BootScene {
 		var menuObject = obj ("Menu");
 		menuObject.transform.position = new Vector3 (0, GuiHeight, 0);
 		var menu = add<Menu> (menuObject);
+		menu.menuBackgroundMusic = "menu_music";
 		// after the intro level is loaded: the screen fades in and the player gets control
 		var afterIntro = add<CtrlFiniteSequence> (obj ("AfterIntro"));
 		afterIntro.actions.Add (child<FadeCamera> (afterIntro.gameObject, "fadeIn"));

@@ -16,9 +16,6 @@ public class InventoryTests : BootTest {
 		Manager.itemData.SendMessage ("Start");
 		sprites = Manager.inventory.items.GetComponent<tk2dSpriteCollectionData> ();
 		foreach (var uid in new[] { "a", "b", "c", "ab" }) sprites.spriteNames.AddRange (new[] { "item_" + uid, "h_item_" + uid });
-		var category = new AudioCategory { Name = "Effects" };
-		category.AudioItems.Add (new AudioItem { Name = "take_cup" });
-		BootScene.Root ("AudioController").GetComponent<AudioController> ().AudioCategories.Add (category);
 	}
 
 	InventoryItem slot (int i) { return Manager.inventory.emptyItems[i]; }

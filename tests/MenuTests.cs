@@ -17,8 +17,10 @@ public class MenuTests : BootTest {
 	[Fact]
 	public void ButtonsOpenTheirPagesByMouseOrKeyAndEscapeGoesBack () {
 		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
+		Assert.True (AudioController.IsPlaying ("menu_music"));
 		click (main ("options"));
 		Assert.Equal (Menustate.OPTIONS, Manager.menu.getMenuState ());
+		Assert.True (AudioController.IsPlaying ("menu_01"));
 		Assert.True (Manager.menu.optionsMenuContainer.gameObject.activeSelf);
 		Assert.False (Manager.menu.mainMenuContainer.gameObject.activeSelf);
 		press (KeyCode.Escape);
