@@ -117,8 +117,8 @@ public class AchievementTests : BootTest {
 		Manager.saveGameData.loadGame ("slot1");
 		Assert.True (framesUntil (() => log.Contains ("Game successfully loaded.")));
 		Assert.Equal (7, PlaythroughTracker.getInstance ().getCurrentPlayhtrough ());
-		Assert.Equal (now - 100, PlaythroughTracker.getInstance ().getCurrentStartTime (), 1f);
+		Assert.Equal (now - 100, PlaythroughTracker.getInstance ().getCurrentStartTime (), 1.0);
 		Assert.True (PlaythroughTracker.getInstance ().getSaved ());
-		Assert.Equal (now, (int)rock.getSaveObject ().getData ("theRockStartTime"), 1f);
+		Assert.Equal (now, (int)rock.getSaveObject ().getData ("theRockStartTime"), 1.0);
 	}
 }
