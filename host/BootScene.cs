@@ -231,7 +231,7 @@ public static class BootScene {
 		font.SetActive (false);
 		Engine.resources["fonts/default"] = font;
 		// the intro cutscene that a new game and the diary play: a blank placeholder of a few seconds
-		var intro = add<Cutscene> (obj ("Cutscene_Intro_JourneyOfARoach"));
+		var intro = add<Cutscene> (obj (menu.akt0introName));
 		intro.cutsceneName = intro.name;
 		intro.length = 3;
 		Engine.resources[intro.name] = intro.gameObject;
