@@ -47,6 +47,21 @@ public class CutsceneTests : BootTest {
 	}
 
 	[Fact]
+	public void WithoutPanelViewTheStepFinishesAtOnceAndAnEventWithoutStateLeavesTheGameWhereItReturns () {
+		prefab ("Cutscene_Short", "none", 0.5f);
+		var step = play ("Cutscene_Short");
+		step.goToPanelView = false;
+		Engine.Frames (2);
+		Assert.False (step.isTicking);
+		Assert.True (framesUntil (() => Manager.state == Gamestate.LOOP, 2));
+		new GameObject ("events").AddComponent<Event_PlayCutscene> ().Play ("Cutscene_Short");
+		Assert.Equal (Gamestate.CUTSCENE, Manager.state);
+		Assert.True (framesUntil (() => playing == null, 2));
+		Engine.Frames (2);
+		Assert.Equal (Gamestate.LOOP, Manager.state);
+	}
+
+	[Fact]
 	public void EscapeSkipsTheCutsceneAndTheSameEndFollows () {
 		prefab ("Cutscene_Long", "none", 100);
 		play ("Cutscene_Long");

@@ -29,15 +29,28 @@ public class SoundTests : BootTest {
 		Assert.Equal (0, playing.volume);
 		Input.SetAxis ("Vertical", 1);
 		Assert.True (framesUntil (() => scape.containsAgent, 3));
-		Assert.True (framesUntil (() => AudioController.IsPlaying ("steps_outdoor"), 1));
+		Assert.True (AudioController.IsPlaying ("steps_outdoor"));
+		Assert.False (AudioController.IsPlaying ("steps_default"));
 		Input.SetAxis ("Vertical", 0);
-		Engine.Frames (120);
+		Engine.Frames (130);
 		Assert.InRange (playing.volume, 0.38f, 0.4f);
 		Input.SetAxis ("Vertical", -1);
 		Assert.True (framesUntil (() => !scape.containsAgent, 3));
 		Input.SetAxis ("Vertical", 0);
 		Engine.Frames (120);
 		Assert.Equal (0, playing.volume, 2);
+		Input.SetAxis ("Vertical", 1);
+		Assert.True (framesUntil (() => scape.containsAgent, 3));
+		Input.SetAxis ("Vertical", 0);
+		Manager.resetGame ();
+		Assert.False (scape.containsAgent);
+		// a plays-from-start sound not playing yet starts where the save had it
+		var rain = placed<SoundElement> (e => { e.audioID = "noise"; e.playsFromStart = true; });
+		var saved = new SaveData ();
+		saved.addData ("audioPlaying", true);
+		saved.addData ("audioTime", 12f);
+		rain.setLoadedData (saved);
+		Assert.Equal (12f, rain.getAudioTime ());
 	}
 
 	[Fact]

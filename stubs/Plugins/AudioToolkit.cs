@@ -34,7 +34,7 @@ public class AudioObject : MonoBehaviour {
 	public bool isFadingOut { get; private set; }
 	float fadeOutTime, fadeStart, fadeVolume;
 
-	public bool IsPlaying () { return this != null && audioTime < subItem.ClipLength; }
+	public bool IsPlaying () { return this != null && AudioController.playing.Contains (this) && audioTime < subItem.ClipLength; }
 	public void DestroyAudioObject () { AudioController.playing.Remove (this); Destroy (gameObject); }
 	internal void fadeOut (float seconds) {
 		if (seconds <= 0) { DestroyAudioObject (); return; }

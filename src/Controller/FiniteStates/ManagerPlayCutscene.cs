@@ -50,11 +50,12 @@ public class ManagerPlayCutscene : CtrlFinite {
                 Manager.guiCamera.changeState(GUICamera.GUICamState.Panelview, transitionFinished);
             }
             else {
-                this.startCutscene();
+                this.transitionFinished();
             }
         }
         else {
             Manager.logger.error("cutscene Name missing!", this);
+            this.finish();
         }
     }
     /// <summary>
@@ -75,7 +76,7 @@ public class ManagerPlayCutscene : CtrlFinite {
         }
         if (this.fadeMusic) {
             this.StopCoroutine("fadeoutMusic");
-            this.StartCoroutine(this.fadeinMusic());
+            this.StartCoroutine("fadeinMusic");
         }
     }
 
@@ -108,7 +109,7 @@ public class ManagerPlayCutscene : CtrlFinite {
         }
         if (this.fadeMusic) {
             this.StopCoroutine("fadeinMusic");
-            this.StartCoroutine(this.fadeoutMusic());
+            this.StartCoroutine("fadeoutMusic");
         }
     }
 

@@ -12,12 +12,12 @@ public class Event_SpriteFade : MonoBehaviour {
 	
 	//Called by the cutscene system. Fades in the sprite.
 	public void FadeIn() {
-		if( sprite != null ) StartCoroutine("fadeInRoutine");
+		if( sprite != null ) { StopCoroutine("fadeOutRoutine"); StartCoroutine("fadeInRoutine"); }
 	}
 	
 	//Called by the cutscene system. Fades out the sprite.
 	public void FadeOut() {
-		if( sprite != null ) StartCoroutine("fadeOutRoutine");
+		if( sprite != null ) { StopCoroutine("fadeInRoutine"); StartCoroutine("fadeOutRoutine"); }
 	}
 	
 	//Coroutine to fade in the sprite

@@ -12,12 +12,12 @@ public class Event_TextFade : MonoBehaviour {
 	
 	//Called by the cutscene system. Fades in the text.
 	public void FadeIn() {
-		if( text != null ) StartCoroutine("fadeInRoutine");
+		if( text != null ) { StopCoroutine("fadeOutRoutine"); StartCoroutine("fadeInRoutine"); }
 	}
 	
 	//Called by the cutscene system. Fades out the text.
 	public void FadeOut() {
-		if( text != null ) StartCoroutine("fadeOutRoutine");
+		if( text != null ) { StopCoroutine("fadeInRoutine"); StartCoroutine("fadeOutRoutine"); }
 	}
 	
 	//Coroutine to fade in the text

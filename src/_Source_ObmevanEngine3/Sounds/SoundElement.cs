@@ -91,10 +91,11 @@ public class SoundElement : MonoBehaviour, ISavableObject
        {
             if (AudioController.IsValidAudioID(this.audioID))
             {
-                if(!this.playsFromStart)
+                if(!this.playsFromStart || !this.isPlaying())
                     this.playingObject = AudioController.Play(this.audioID, this.transform);
 
-                this.playingObject.audioTime = (float)loadedData.getData("audioTime");
+                if(this.playingObject != null)
+                    this.playingObject.audioTime = (float)loadedData.getData("audioTime");
             }
             else
                 Manager.logger.error("Audio Object missing!", this);

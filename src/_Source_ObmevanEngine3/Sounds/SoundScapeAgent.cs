@@ -44,7 +44,10 @@ public class SoundScapeAgent : MonoBehaviour
 
   public void resetAgent()
   {
+      foreach (SoundScape scape in currentSoundScapes)
+          scape.containsAgent = false;
       currentSoundScapes.Clear();
       currentSoundScapes = new List<SoundScape>();
+      this.scapeChanged(this.currentSoundScapes);
   }
 }

@@ -33,6 +33,11 @@ using UnityEngine;
 
     private void updateSound(SoundElement sound)
     {
+        bool switching = this.isPlaying() && this.audioID != sound.audioID;
+        if (switching)
+            this.stop();
         this.audioID = sound.audioID;
+        if (switching)
+            this.play();
     }
   }

@@ -254,7 +254,7 @@ public class SaveGameData : MonoBehaviour
 				saveFiles[i].used = true;
 				saveFiles[i].time = HelperFunctions.getTimeFormat(System.IO.File.GetCreationTime(savePath));
 				
-				saveFiles[i].image = new Texture2D(160,90);
+				if (saveFiles[i].image == null) saveFiles[i].image = new Texture2D(160,90);
 				using (FileStream fs=System.IO.File.OpenRead(imagePath)) {
 					byte[] bytes=new byte[fs.Length];
 					fs.Read(bytes, 0, (int)fs.Length);
@@ -277,12 +277,14 @@ public class SaveGameData : MonoBehaviour
 			RenderTexture rt = RenderTexture.GetTemporary(resWidth, resHeight, 24);
 			RenderTexture.active = rt;
 			float fieldOfViewFormer = menuScreenshotCam.aspect;
+			RenderTexture targetFormer = menuScreenshotCam.targetTexture;
 			menuScreenshotCam.aspect = 16f / 9f;
 			menuScreenshotCam.targetTexture = rt;
 			menuScreenshotCam.Render ();
 			screenShot = getActiveRTAsPNG (resWidth, resHeight);
 			RenderTexture.ReleaseTemporary(rt);
 			RenderTexture.active = null;
+			menuScreenshotCam.targetTexture = targetFormer;
 			menuScreenshotCam.aspect = fieldOfViewFormer;
 		}else{
 			float fieldOfViewFormer = Manager.ctrlPlayerCam.camera.aspect;

@@ -16,11 +16,11 @@ public class Achievements : MonoBehaviour, ISavableObject {
     private Guid _firstPlayThroughID = new Guid("00000000-0000-0000-0000-000000000000");
 
     private bool _speedRunDone = false;
-    private float _speedRunStartTime = 0.0f;
+    private double _speedRunStartTime = 0.0;
     private float _speedRunNeededTime = 3960; // 1h + 6 minutes
 
     private bool _arrivedOnAlcatraz = false;
-    private float _theRockStartTime = 0.0f;
+    private double _theRockStartTime = 0.0;
     private float _theRockNeededTime = 60.0f; // 60 seconds
 
     private bool _superRetroDone = false;
@@ -149,7 +149,7 @@ public class Achievements : MonoBehaviour, ISavableObject {
 
         TimeSpan fromNow = DateTime.UtcNow -
                             new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        _speedRunStartTime = (float) fromNow.TotalSeconds;
+        _speedRunStartTime = fromNow.TotalSeconds;
     }
 
     public void gameFinished() {
@@ -176,7 +176,7 @@ public class Achievements : MonoBehaviour, ISavableObject {
     public void theRockStarted() {
         TimeSpan fromNow = DateTime.UtcNow -
                     new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        _theRockStartTime = (float) fromNow.TotalSeconds;
+        _theRockStartTime = fromNow.TotalSeconds;
     }
 
     public void theRockFinished() {
@@ -334,6 +334,16 @@ public class Achievements : MonoBehaviour, ISavableObject {
         saveData.addData("noAddDone", _noAdditivesDone);
         saveData.addData("sharpDone", _sharpJimDone);
         saveData.addData("pileDone", _pileEmUpDone);
+        saveData.addData("retroDone", _superRetroDone);
+        saveData.addData("bossDone", _likeABossDone);
+        saveData.addData("wormsDone", _wormsCatchedDone);
+        saveData.addData("angerDone", _angerManagementDone);
+        saveData.addData("chinaDone", _chinaShopDone);
+        saveData.addData("museumDone", _museumDone);
+        saveData.addData("rubberneckDone", _rubberneckDone);
+        saveData.addData("caveDone", _caveExplorerDone);
+        saveData.addData("walkingDone", _walkingDone);
+        saveData.addData("stepCount", _stepCount);
 
         return saveData;
     }
@@ -348,14 +358,24 @@ public class Achievements : MonoBehaviour, ISavableObject {
         _actualPlayThroughID = new Guid((string) loadedData.getData("actPlayID"));
         _firstPlayThroughID = new Guid((string) loadedData.getData("firstPlayID"));
         _speedRunDone = (bool) loadedData.getData("speedDone");
-        _speedRunStartTime = (float) loadedData.getData("speedStartTime");
+        _speedRunStartTime = (double) loadedData.getData("speedStartTime");
         _arrivedOnAlcatraz = (bool) loadedData.getData("alcDone");
-        _theRockStartTime = (float) loadedData.getData("alcStartTime");
+        _theRockStartTime = (double) loadedData.getData("alcStartTime");
         _superRetroCheck = false;
         _cleanedUpDone = (bool)loadedData.getData("cleanUpDone");
         _honestPlayerDone = (bool)loadedData.getData("honestDone");
         _noAdditivesDone = (bool)loadedData.getData("noAddDone");
         _sharpJimDone = (bool)loadedData.getData("sharpDone");
         _pileEmUpDone = (bool)loadedData.getData("pileDone");
+        _superRetroDone = (bool)loadedData.getData("retroDone");
+        _likeABossDone = (bool)loadedData.getData("bossDone");
+        _wormsCatchedDone = (bool)loadedData.getData("wormsDone");
+        _angerManagementDone = (bool)loadedData.getData("angerDone");
+        _chinaShopDone = (bool)loadedData.getData("chinaDone");
+        _museumDone = (bool)loadedData.getData("museumDone");
+        _rubberneckDone = (bool)loadedData.getData("rubberneckDone");
+        _caveExplorerDone = (bool)loadedData.getData("caveDone");
+        _walkingDone = (bool)loadedData.getData("walkingDone");
+        _stepCount = (int)loadedData.getData("stepCount");
     }
 }

@@ -22,7 +22,7 @@ public class Event_PlayCutscene : MonoBehaviour
     {
         if(newGamestate != string.Empty)
             this.targetState = (Gamestate)Enum.Parse(typeof(Gamestate), newGamestate);
-        Manager.cutscenePlayer.playCutscene(overrideSceneName, cutsceneAudio, new CutsceneCallback(this.changeGameState));
+        Manager.cutscenePlayer.playCutscene(overrideSceneName, cutsceneAudio, newGamestate != string.Empty ? new CutsceneCallback(this.changeGameState) : null);
     }
 
     private void changeGameState()

@@ -2,7 +2,7 @@ using System;
 
 public class AchievementAlcatraz : Achievement {
     private bool _arrivedOnAlcatraz = false;
-    private float _theRockStartTime = 0;
+    private double _theRockStartTime = 0;
     private float _theRockNeededTime = 60;    
 
     public AchievementAlcatraz(string n) {
@@ -25,7 +25,7 @@ public class AchievementAlcatraz : Achievement {
     /// </summary>
     public void theRockStarted() {
         TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        _theRockStartTime = (float)t.TotalSeconds;
+        _theRockStartTime = t.TotalSeconds;
     }
 
     /// <summary>
