@@ -147,6 +147,7 @@ public class InteractionTests : BootTest {
 		var active = go.AddComponent<ConditionGameObjectActive> ();
 		var inventoryOpen = go.AddComponent<ConditionInventoryOpen> ();
 		var moving = go.AddComponent<ConditionPlayerMove> ();
+		var opening = go.AddComponent<ConditionAnimationPlaying> ();
 		foreach (var c in go.GetComponentsInChildren<ConditionItem> ()) c.once = false;
 		hasItem.itemId = "key";
 		var lamp = new GameObject ("lamp");
@@ -159,6 +160,13 @@ public class InteractionTests : BootTest {
 		Assert.False (active.checkConditionItem ());
 		Assert.False (inventoryOpen.checkConditionItem ());
 		Assert.False (moving.checkConditionItem ());
+		opening.animationComponent = new GameObject ("door").AddComponent<Animation> ();
+		opening.clip = new AnimationClip { name = "open", length = 1 };
+		opening.animationComponent.AddClip (new AnimationClip { name = "shut", length = 1 }, "shut");
+		opening.animationComponent.AddClip (opening.clip, "open");
+		Assert.False (opening.checkConditionItem ());
+		opening.animationComponent.Play ("open");
+		Assert.True (opening.checkConditionItem ());
 	}
 
 	[Fact]

@@ -41,6 +41,16 @@ public class SpeechDiaryTests : BootTest {
 		Manager.hookTriggerController (quick);
 		Engine.Frames (2);
 		Assert.False (quick.isTicking);
+		// with no one to say it, the step ends too, and gives the look-at bubbles back
+		var nobody = say (2);
+		nobody.player = false;
+		nobody.surpressLookAtBubbles = true;
+		int loops = log.Split ("Enter state LOOP").Length;
+		Manager.hookTriggerController (nobody);
+		Engine.Frames (2);
+		Assert.False (nobody.isTicking);
+		Assert.False (Manager.perceptionController.getDialog ().isSurpressLookAtBubble ());
+		Assert.Equal (loops, log.Split ("Enter state LOOP").Length);
 		var forever = say (-1);
 		Manager.hookTriggerController (forever);
 		Engine.Frames (600);

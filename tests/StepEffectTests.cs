@@ -77,6 +77,7 @@ public class StepEffectTests : BootTest {
 		run (glow);
 		Assert.Equal ("glow", wall.sharedMaterials[0].name);
 		Assert.True (framesUntil (() => wall.sharedMaterials[0].name != "glow", 1));
+		Assert.Equal (false, step<SetMaterials> ().getSaveObject ().getData ("mats"));
 		var smoke = new GameObject ("smoke").AddComponent<ParticleSystem> ();
 		var puff = step<PlayParticles> ();
 		puff.myParticleSystem = smoke;
@@ -163,5 +164,14 @@ public class StepEffectTests : BootTest {
 		run (wave);
 		Assert.True (character.isPlayingAnimation ("wave"));
 		Assert.True (framesUntil (() => !wave.isTicking, 1));
+		// a clip that has played out is saved as this step's clip, no longer playing
+		var take = step<PlayPlayerAnimation> ();
+		take.clip = Manager.player.GetComponent<Animation> ().GetClip ("jim_takeItem");
+		take.doResetCrossfade = false;
+		run (take);
+		Assert.True (framesUntil (() => !take.isTicking, 2));
+		var saved = take.getSaveObject ();
+		Assert.Equal (true, saved.getData ("animation_thisClip"));
+		Assert.Equal (false, saved.getData ("animation_isplaying"));
 	}
 }

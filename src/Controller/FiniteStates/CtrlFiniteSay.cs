@@ -47,6 +47,9 @@ public class CtrlFiniteSay : CtrlFinite {
         }
         else {
             Manager.logger.error("say not possible: no speaker attached!", this);
+            if (this.surpressLookAtBubbles) {
+                Manager.perceptionController.getDialog().setLookAtBubbleSurpress(false);
+            }
             this.finish();
         }
 
@@ -59,7 +62,7 @@ public class CtrlFiniteSay : CtrlFinite {
     /// Called when the Check is executed By the Manager
     /// </summary>
     public override void ticked() {
-        if(!this.speaker.hasBubbleToDisplay(this.bubbleID)) {
+        if(this.speaker != null && !this.speaker.hasBubbleToDisplay(this.bubbleID)) {
 			if (this.surpressLookAtBubbles) {
 				Manager.perceptionController.getDialog().setLookAtBubbleSurpress(false);
 			}

@@ -61,6 +61,7 @@ public class PlayCharacterAnimation : CtrlFinite, ISavableObject {
                     this.animationComponent[this.clip.name].time = (this.playFromTo.x / this.clip.frameRate);
                 }
                 this.character.setAnimationSpeed(this.clip.name, this.animationSpeed);
+                this.animationComponent.clip = this.clip;
                 this.character.playAnimation(this.clip.name, this.playForced, this.doResetCrossfade);
             }
             else {
@@ -95,7 +96,7 @@ public class PlayCharacterAnimation : CtrlFinite, ISavableObject {
     /// Called when the Check is executed By the Manager
     /// </summary>
     public override void stopped() {
-        if(this.resetToClip != null){
+        if(this.resetToClip != null && this.character != null){
             this.character.playAnimation(this.resetToClip.name);
         }
     }
@@ -107,7 +108,7 @@ public class PlayCharacterAnimation : CtrlFinite, ISavableObject {
 	public override SaveData getSaveObject() {
 		SaveData savegameObject = base.getSaveObject();
         if (this.animationComponent != null) {
-            if (this.animationComponent.clip != null && this.character.isPlayingAnimation(this.clip.name)) {
+            if (this.animationComponent.clip != null && this.animationComponent.clip == this.clip) {
                 savegameObject.addData("animation_thisClip", true);
                 if (this.character.isPlayingAnimation(this.clip.name)) {
                     savegameObject.addData("animation_isplaying", true);
@@ -130,6 +131,7 @@ public class PlayCharacterAnimation : CtrlFinite, ISavableObject {
 	public override void setLoadedData(SaveData loadedData) {
 		base.setLoadedData(loadedData);
         if (this.animationComponent != null && (bool)loadedData.getData("animation_thisClip")) {
+            this.animationComponent.clip = this.clip;
             if ((bool)loadedData.getData("animation_isplaying")) {
                 this.animationComponent[this.clip.name].time = (float)loadedData.getData("animation_time");
             }

@@ -6,7 +6,7 @@ public class ConditionAnimationPlaying : ConditionItem {
     public Animation animationComponent;
 	
 	internal override bool check() {
-		if (animationComponent.animation.clip.name.Equals(clip.name))
+		if (animationComponent.IsPlaying(clip.name))
 			return true;
 		return false;
 	}

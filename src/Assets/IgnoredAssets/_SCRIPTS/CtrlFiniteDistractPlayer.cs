@@ -22,7 +22,7 @@ public class CtrlFiniteDistractPlayer : CtrlFinite {
     }
 
     public override void stopped() {
-        if (duration >= 0)
+        if (cupNBallsPlayer != null)
             cupNBallsPlayer.isDistracted = false;
     }
 }

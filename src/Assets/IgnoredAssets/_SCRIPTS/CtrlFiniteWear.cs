@@ -7,7 +7,8 @@ public class CtrlFiniteWear : CtrlFinite {
     public string itemId = string.Empty;
 
     public void Start() {
-        costume = Manager.player.GetComponent<CharacterCostume>();
+        if (seekPlayerCostume || costume == null)
+            costume = Manager.player.GetComponent<CharacterCostume>();
     }
 
     public override void started() {

@@ -25,6 +25,8 @@ public abstract class CtrlFiniteComposite : CtrlFinite
     {
         foreach (CtrlFinite action in inFinte.actions)
         {
+            if (action == null)
+                continue;
             action.isTicking = inIsTicking;
             if (action is CtrlFiniteComposite)
             {

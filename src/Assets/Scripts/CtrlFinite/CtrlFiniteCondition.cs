@@ -12,7 +12,7 @@ public class CtrlFiniteCondition : CtrlFinite, ISavableObject
     {
         if (condition == null)
         {
-            finish();
+            conditionCache = false;
             return;
         }
 
@@ -84,6 +84,7 @@ public class CtrlFiniteCondition : CtrlFinite, ISavableObject
     public override void setLoadedData(SaveData loadedData)
     {
         base.setLoadedData(loadedData);
-        conditionCache = (bool)loadedData.getData("conditionCache");
+        if (loadedData != null)
+            conditionCache = (bool)loadedData.getData("conditionCache");
     }
 }

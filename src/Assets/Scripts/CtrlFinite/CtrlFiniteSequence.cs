@@ -10,6 +10,7 @@ public class CtrlFiniteSequence : CtrlFiniteComposite
         if (actions.Count <= 0)
         {
             finish();
+            return;
         }
         for (int i = 0; i < actions.Count; i++)
         {

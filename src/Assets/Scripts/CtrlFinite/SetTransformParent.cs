@@ -13,7 +13,8 @@ public class SetTransformParent : CtrlFinite
 
     public void Start()
     {
-        rootParent = target.transform.parent;
+        if (target != null)
+            rootParent = target.transform.parent;
     }
 
     public override void started()

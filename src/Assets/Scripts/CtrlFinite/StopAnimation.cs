@@ -4,7 +4,8 @@ public class StopAnimation : CtrlFinite {
 	public Animation animationComponent;
 
 	public override void started() {
-		animationComponent.Stop();
+		if (animationComponent != null)
+			animationComponent.Stop();
 		finish();
 	}
 

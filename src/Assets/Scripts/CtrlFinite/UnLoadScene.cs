@@ -12,9 +12,9 @@ public class UnLoadScene : CtrlFinite
         {
             Manager.sceneLoader.unloadLevel(sceneName);
         }
-        catch
+        catch (System.Exception e)
         {
-            Debug.LogError("Scene" + sceneName + "not found.");
+            Debug.LogError("Scene" + sceneName + " could not be unloaded: " + e);
         }
         Preloader.getInstance().hidePreloader();
         finish(); 

@@ -46,15 +46,15 @@ public class PlayParticles : CtrlFinite
         if (myParticleSystem != null)
         {
             myParticleSystem.gameObject.SetActive((bool)loadedData.getData("particl_active"));
-        }
-        if (myParticleSystem.gameObject.activeSelf && (bool)loadedData.getData("particl_play"))
-        {
-            myParticleSystem.Play();
-        }
+            if (myParticleSystem.gameObject.activeSelf && (bool)loadedData.getData("particl_play"))
+            {
+                myParticleSystem.Play();
+            }
 
-        if (myParticleSystem.loop)
-        {
-            finish();
+            if (myParticleSystem.loop)
+            {
+                finish();
+            }
         }
 
     }

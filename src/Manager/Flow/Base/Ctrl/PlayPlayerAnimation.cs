@@ -31,6 +31,7 @@ public class PlayPlayerAnimation : CtrlFinite, ISavableObject
 
                 animationComponent[clip.name].time = playFromTo.x / clip.frameRate;
             }
+            animationComponent.clip = clip;
             Manager.player.playAnimation(clip.name, playForced, doResetCrossfade);
         }
         else
@@ -75,7 +76,7 @@ public class PlayPlayerAnimation : CtrlFinite, ISavableObject
         SaveData saveData = base.getSaveObject();
         if (animationComponent != null)
         {
-            if (animationComponent.clip != null && Manager.player.isPlayingAnimation(clip.name))
+            if (animationComponent.clip != null && animationComponent.clip == clip)
             {
                 saveData.addData("animation_thisClip", true);
 

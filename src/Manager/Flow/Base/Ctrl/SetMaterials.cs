@@ -60,7 +60,7 @@ public class SetMaterials : CtrlFinite, ISavableObject
     public override SaveData getSaveObject()
     {
         SaveData saveData = base.getSaveObject();
-        if (isSameMatArray(targetRenderer.sharedMaterials, materialArray))
+        if (targetRenderer != null && isSameMatArray(targetRenderer.sharedMaterials, materialArray))
         {
             saveData.addData("mats", true);
         }

@@ -19,7 +19,8 @@ public class SetRotation : CtrlFinite, ISavableObject
 
     public override void started()
     {
-        startRotation = target.localRotation;
+        if (target != null)
+            startRotation = target.localRotation;
         time = 0.0f;
     }
 
@@ -52,6 +53,7 @@ public class SetRotation : CtrlFinite, ISavableObject
         else
         {
             Manager.logger.error("Finite Controller SetTransform: no target assigned!", this);
+            finish();
         }
     }
 

@@ -77,7 +77,7 @@ public class SetTransform : CtrlFinite, ISavableObject
                             target.rotation = Mathfx.Berp(startRotation, targetTransform.rotation, (1.0f / (float)duration) * (float)time);
                             if (walker != null)
                             {
-                                walker.lookRotationTransform.localRotation = Quaternion.Lerp(walker.lookRotationTransform.rotation, Quaternion.identity, (1.0f / (float)duration) * (float)time);
+                                walker.lookRotationTransform.localRotation = Quaternion.Lerp(walker.lookRotationTransform.localRotation, Quaternion.identity, (1.0f / (float)duration) * (float)time);
                             }
                         }
                         if (setScale)
@@ -139,6 +139,7 @@ public class SetTransform : CtrlFinite, ISavableObject
             saveData.addData("time", time);
             saveData.addVector3("startposition", startPosition);
             saveData.addQuaternion("startrotation", startRotation);
+            saveData.addVector3("startscale", startScale);
         }
 
         return saveData;
@@ -158,6 +159,7 @@ public class SetTransform : CtrlFinite, ISavableObject
             time = (float)loadedData.getData("time");
             startPosition = loadedData.getVector3("startposition");
             startRotation = loadedData.getQuaternion("startrotation");
+            startScale = loadedData.getVector3("startscale");
         }
     }
 
