@@ -159,19 +159,50 @@ public class CharacterTests : BootTest {
 		show.gameObjects = new[] { done };
 		show.targetActive = true;
 		nextSection.actionSequence = show;
+		var npc = scripted (first, nextSection);
+		var sc = npc.scriptedCharacter;
+		Assert.True (framesUntil (() => Vector3.Distance (npc.transform.position, second.transform.position) < 0.3f, 5));
+		// saved between the sections, and once in the second
+		Assert.True (framesUntil (() => sc.state == ScriptedCharacterState.INIT_NEXT_SECTIONS, 5));
+		var between = sc.getSaveObject ();
+		Engine.Frame ();
+		var later = sc.getSaveObject ();
+		Assert.True (framesUntil (() => done.activeSelf, 5));
+		Assert.True (Vector3.Distance (npc.transform.position, nextSection.transform.position) < 0.3f);
+		Assert.True (framesUntil (() => sc.state == ScriptedCharacterState.END, 5));
+		sc.setLoadedData (between);
+		Assert.Equal (ScriptedCharacterState.INIT_NEXT_SECTIONS, sc.state);
+		sc.setLoadedData (later);
+		Assert.Same (nextSection, sc.getTargetWaypoint ());
+	}
+
+	static CtrlScriptedCharacter scripted (params Waypoint[] sections) {
 		var npc = placed<CtrlScriptedCharacter> (c => {
 			c.gameObject.AddComponent<Animation> ();
 			c.gameObject.AddComponent<Character> ();
 			var sc = c.gameObject.AddComponent<ScriptedCharacter> ();
-			sc.firstWaypoints = new[] { first, nextSection };
+			sc.firstWaypoints = sections;
 			sc.speaker = speakerLikeJims (c.gameObject);
 			sc.state = ScriptedCharacterState.LOOKING_FOR_WAYPOINT;
 			c.gameObject.AddComponent<Walker> ().lookRotationTransform = new GameObject ("look").transform;
 		});
 		npc.transform.position = new Vector3 (-2, 0, 6);
-		Assert.True (framesUntil (() => Vector3.Distance (npc.transform.position, second.transform.position) < 0.3f, 5));
-		Assert.True (framesUntil (() => done.activeSelf, 5));
-		Assert.True (Vector3.Distance (npc.transform.position, nextSection.transform.position) < 0.3f);
-		Assert.True (framesUntil (() => npc.scriptedCharacter.state == ScriptedCharacterState.END, 5));
+		return npc;
+	}
+
+	[Fact]
+	public void AWaypointSpeakingThroughThePlayerDoesNotTalkOverHisNextBubble () {
+		var wp = new GameObject ("wp").AddComponent<Waypoint> ();
+		wp.transform.position = new Vector3 (-2, 0, 7);
+		wp.overwriteSpeakerWithPlayer = true;
+		wp.bubble = new Bubble ("SB_Thinking", "QuestionMark_T");
+		wp.processCondition = new GameObject ("never").AddComponent<Condition> ();
+		scripted (wp);
+		var jim = Manager.player.getSpeakerComponent ();
+		Assert.True (framesUntil (() => jim.isDisplaying (), 5));
+		Assert.Equal ("QuestionMark_T", jim.bubble.contentSprite[0]);
+		jim.say (new Bubble ("SB_Thinking", "Antlike_ant_T"), -1);
+		Engine.Frames (5);
+		Assert.Equal ("Antlike_ant_T", jim.bubble.contentSprite[0]);
 	}
 }

@@ -126,6 +126,17 @@ public class CraneTests : BootTest {
 		finder.calculatePath (a, c, new PathNode[] { a, b, c, lonely });
 		Assert.Same (b, finder.getNext (a));
 		Assert.Same (c, finder.getNext (b));
+		// the first way found to a node stays its way, and a node off the way stays where it is
+		PathNode n (string name) { return new GameObject (name).AddComponent<PathNode> (); }
+		PathNode s = n ("s"), left = n ("left"), right = n ("right"), detour = n ("detour"), goal = n ("goal");
+		s.connections = new[] { left, right };
+		left.connections = new[] { s, detour };
+		right.connections = new[] { s, goal };
+		detour.connections = new[] { left, goal };
+		goal.connections = new[] { right, detour };
+		finder.calculatePath (s, goal, new[] { s, left, right, detour, goal });
+		Assert.Same (right, finder.getNext (s));
+		Assert.Same (left, finder.getNext (left));
 		var second = new GameObject ("second").AddComponent<CraneLoad> ();
 		crane.craneLoads = new[] { box, second };
 		c.addLoad (second);
@@ -151,5 +162,12 @@ public class CraneTests : BootTest {
 		Assert.False (c.hasLoad ());
 		Manager.state = Gamestate.PAUSE;
 		Assert.True (framesUntil (() => Manager.shutterPanels.allShut () && Manager.currentPanel == null, 2));
+		Engine.Frames (60);
+		Assert.True (panel.isShut ());
+		// back in the game a panel shut down from outside the loop shuts too
+		Manager.state = Gamestate.LOOP;
+		openPanel ();
+		panel.shutDown ();
+		Assert.True (framesUntil (() => panel.isShut (), 2));
 	}
 }

@@ -35,7 +35,15 @@ public class PropTests : BootTest {
 		breaking.objectBrokenChain = chain;
 		var indexer = BootScene.Root ("SaveGameData").GetComponent<SaveObjectIndexer> ();
 		indexer.setSaveObjectData (new System.Collections.Generic.List<SaveObject> (indexer.gatheredData) { new SaveObject { objectReference = breaking, uniqueId = "vase" } });
-		Assert.True (framesUntil (() => broken.activeSelf, 2));
+		// a plate with no chain of its own breaks beside it and is saved broken too
+		var plate = body ("plate", new Vector3 (2, 3, 10));
+		var shards = new GameObject ("shards");
+		shards.SetActive (false);
+		var breakingPlate = plate.AddComponent<BreakingObject> ();
+		breakingPlate.breakingObjectWhole = plate;
+		breakingPlate.breakingObjectBroken = shards;
+		Assert.True (framesUntil (() => broken.activeSelf && shards.activeSelf, 2));
+		Assert.Equal (true, breakingPlate.getSaveObject ().getData ("chainHooked"));
 		Assert.False (whole.activeSelf);
 		Assert.Contains (chain, Manager.triggerControllers);
 		Assert.InRange (broken.transform.position.y, 0, 0.5f);

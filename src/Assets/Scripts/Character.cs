@@ -75,6 +75,8 @@ public class Character : MonoBehaviour
         }
         if (clipName == _currentAnimation && crossfade)
         {
+            if (clipName == _animationForced)
+                resetForced();
             playAnimation(_lastPlayedAnimation);
         }
     }

@@ -169,6 +169,7 @@ public class CtrlCupNBalls : CtrlBase, IShuttable {
             hideBall();
 
             if (cupNBalls.mixEffectChain != null) {
+                cupNBalls.mixEffectChain.finished -= mixFinished;
                 cupNBalls.mixEffectChain.finished += mixFinished;
                 Manager.hookTriggerController(cupNBalls.mixEffectChain);
             }

@@ -23,7 +23,7 @@ public class InteractionCollection : InteractionObject
 
 	public void selectNextInteraction()
 	{
-		interactionList[activeInteraction].interacted -= selectNextInteraction;
+		interactionList[activeInteraction].interacted -= interactionSuccess;
 		selectInteraction ((activeInteraction+1)>=interactionList.Length?0:(activeInteraction + 1));
 	}
 

@@ -61,12 +61,12 @@ public class ScriptedCharacter : MonoBehaviour, ISavableObject
 		else
 		{
 			// Is there a Speaker and is there a gamepad text for the currentWaypoint?
-			if (Manager.settings.controllerEnabled && speaker != null && !speaker.isDisplaying() && waypoints[targetWaypointID].bubbleWithGamepad.hasContent())
+			if (Manager.settings.controllerEnabled && _currSpeaker != null && !_currSpeaker.isDisplaying() && waypoints[targetWaypointID].bubbleWithGamepad.hasContent())
 			{
 				displayingBubble = _currSpeaker.say(waypoints[targetWaypointID].bubbleWithGamepad, -1);
 			}
 			// Is there a Speaker and is there a text for the currentWaypoint?
-			else if (speaker != null && !speaker.isDisplaying() && waypoints[targetWaypointID].bubble.hasContent())
+			else if (_currSpeaker != null && !_currSpeaker.isDisplaying() && waypoints[targetWaypointID].bubble.hasContent())
 			{
 				displayingBubble = _currSpeaker.say(waypoints[targetWaypointID].bubble, -1);
 			}
@@ -171,7 +171,7 @@ public class ScriptedCharacter : MonoBehaviour, ISavableObject
 		_saveData.addData("sc_pcwp", processingWaypoint);
 
 		// Save wether this was the last waypoint
-		if(state == ScriptedCharacterState.END)
+		if(state == ScriptedCharacterState.END || state == ScriptedCharacterState.INIT_NEXT_SECTIONS)
 		{
 			_saveData.addData("sc_lastwp", true);
 		}
@@ -211,6 +211,7 @@ public class ScriptedCharacter : MonoBehaviour, ISavableObject
 		state = (ScriptedCharacterState)System.Enum.Parse(typeof(ScriptedCharacterState), loadedData.getData("sc_state") as System.String);
 
 		section = (int)loadedData.getData("sc_sec");
+		fetchNewWaypoints(firstWaypoints[section]);
 
 		// Load current Waypoint
 		targetWaypointID = (int)loadedData.getData("sc_wpid");
@@ -228,7 +229,7 @@ public class ScriptedCharacter : MonoBehaviour, ISavableObject
 				// Load timer
 				waypoints[targetWaypointID].setDelayTimer((float)loadedData.getData("scwp_timer"));
 		}
-		else
+		else if(state != ScriptedCharacterState.INIT_NEXT_SECTIONS)
 		{
 			// Standard - END
 			changeState(ScriptedCharacterState.END);

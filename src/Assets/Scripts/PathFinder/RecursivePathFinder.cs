@@ -43,6 +43,11 @@ public class RecursivePathFinder
             return target;
         }
 
+        if (path[target] == null) //reached the start: current is not on the path
+        {
+            return current;
+        }
+
         return fetchNext(current, path[target]);
     }
     #endregion
@@ -91,7 +96,7 @@ public class RecursivePathFinder
             //Go over all connections and add unvisited to List
             for (int i = 0; i < openList[0].connections.Length; i++)
             {
-                if (!closed[openList[0].connections[i]])
+                if (!closed[openList[0].connections[i]] && !openList.Contains(openList[0].connections[i]))
                 {
                     openList.Add(openList[0].connections[i]);
                     path[openList[0].connections[i]] = openList[0];

@@ -10,7 +10,8 @@ public class PathNode : MonoBehaviour
 
         foreach (PathNode node in connections)
         {
-            Gizmos.DrawLine(transform.position, node.transform.position);
+            if (node != null)
+                Gizmos.DrawLine(transform.position, node.transform.position);
         }
     }
 }

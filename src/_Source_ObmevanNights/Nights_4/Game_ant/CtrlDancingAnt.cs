@@ -65,6 +65,7 @@ public class CtrlDancingAnt : CtrlBase
             case Ant.AntState.DANCING:
                 if (this.checkForDanceMusic())
                     break;
+                this.stopDanceActionChain.finished -= new CtrlFinite.CtrlFiniteCallback(this.stopDance);
                 this.stopDanceActionChain.finished += new CtrlFinite.CtrlFiniteCallback(this.stopDance);
                 Manager.hookTriggerController(this.stopDanceActionChain);
                 break;

@@ -182,7 +182,7 @@ public class Walker : MonoBehaviour {
 				if (Vector3.Angle(axisProjected,normalProjected)<90-rotationThreshold) {
 					// decline ends
 					walkState=WalkState.WALKDOWN;
-					Plane relativePlane=new Plane(transform.position,inputAxis);
+					Plane relativePlane=new Plane(inputAxis,transform.position);
 					if (relativePlane.GetSide(hit.point)) {
 						// rotate over ground
 						newUp=HelperFunctions.ConstantSlerp(newUp,hit.normal,rotationSpeedDown);
@@ -206,7 +206,7 @@ public class Walker : MonoBehaviour {
 					Debug.DrawLine(transform.position,transform.position+inputAxis.normalized*enter,Color.magenta,5);
 				} else {
 					// normal walking in range of slopes and not over decline
-					Plane relativePlane=new Plane(transform.position,inputAxis);
+					Plane relativePlane=new Plane(inputAxis,transform.position);
 					if (relativePlane.GetSide(hit.point)) {
 						// rotate over ground
 						newUp=HelperFunctions.ConstantSlerp(newUp,hit.normal,rotationSpeedDown);
@@ -254,7 +254,8 @@ public class Walker : MonoBehaviour {
 			walkingCharacter.playAnimation(walkDownAnimation,false,false,0.2f);
 		} else{
 			if (walkingCharacter.isPlayingAnimation(walkAnimation) 
-				|| walkingCharacter.isPlayingAnimation(walkUpAnimation)) {
+				|| walkingCharacter.isPlayingAnimation(walkUpAnimation)
+				|| walkingCharacter.isPlayingAnimation(walkDownAnimation)) {
 				if (walkingCharacter.isBlocked(this.transform.position+(transform.up*walkingCharacter.colliderSize*0.5f),this.transform.position+(transform.up*walkingCharacter.colliderSize*1.0f),walkingCharacter.colliderSize*0.3f,ignoreLayer)
 				) {
 					walkingCharacter.playAnimation(idleAnimationCrouch,false,false,0.2f);

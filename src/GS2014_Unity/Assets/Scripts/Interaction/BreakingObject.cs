@@ -31,9 +31,9 @@ public class BreakingObject : MonoBehaviour, ISavableObject {
 		if(objectBrokenChain != null){
 			if(!chainHooked){
 				Manager.hookTriggerController(objectBrokenChain);
-				chainHooked = true;
 			}
 		}
+		chainHooked = true;
 	}
 	
 	///<summary>

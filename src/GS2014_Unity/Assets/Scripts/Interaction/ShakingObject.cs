@@ -31,7 +31,7 @@ public class ShakingObject : CtrlBase {
 	///</summary>
 	public override void ticked(){
 		//Shake the object gradually from lastRotation to nextRotation with the actual speed.
-		this.gameObject.transform.localRotation = Quaternion.Lerp(lastRotation, nextRotation, actualSpeed);
+		this.gameObject.transform.localRotation = Quaternion.Lerp(lastRotation, nextRotation, actualSpeed * timer / actualInterval);
 
 		//If the timer is greater then the current interval, create a new shake.
 		if(timer > actualInterval){

@@ -75,6 +75,7 @@ public abstract class CtrlPanel : CtrlBase, IShuttable {
 		if (panelTransform != null) {
 			_forceClose = (Manager.state != Gamestate.LOOP) && !Manager.shutterIngame.getLocked();
 			if (!_transition && (_forceClose && _isOpen)) {
+				_requestOpen = false;
 				startTransition(false);
 			}
 			else if (!_transition && _isOpen != _requestOpen) {
@@ -114,6 +115,7 @@ public abstract class CtrlPanel : CtrlBase, IShuttable {
 
 	public void shutDown() {
 		_forceClose = true;
+		_requestOpen = false;
 	}
 
     public bool isShut()
