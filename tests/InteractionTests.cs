@@ -188,6 +188,14 @@ public class InteractionTests : BootTest {
 		Assert.Contains (cup, perception.highlightNormal);
 		Assert.Equal (LayerMask.NameToLayer ("Highlight"), cup.gameObject.layer);
 		Assert.True (perception.speaker.isDisplaying ());
+		// where only the focus highlights, focusing the next object in range unmarks the last
+		Object.Destroy (jim.GetComponent<CtrlInteractionDistance> ());
+		var plate = thing ("plate", new Vector3 (0.8f, 0.5f, 1.5f), new InteractionElement ());
+		pointAt (plate);
+		Assert.Same (plate, perception.focusInteraction);
+		Assert.Contains (plate, perception.highlightNormal);
+		Assert.DoesNotContain (cup, perception.highlightNormal);
+		pointAt (cup);
 		Input.SetHeld ("Fire1", true);
 		Engine.Frame ();
 		Input.SetHeld ("Fire1", false);

@@ -11,7 +11,7 @@ public class LookEffectTests : BootTest {
 		var scroller = placed<TextureAnimator> (t => { t.seamlessMaterial = water; t.seamlessStripes = new[] { 1f, 1f }; t.seamlessDirection = Direction.VERTICAL; });
 		scroller.gameObject.AddComponent<CtrlTextureAnimator> ().animationSpeed = 0.5f;
 		var lamp = new GameObject ("lamp").AddComponent<Light> ();
-		lamp.gameObject.AddComponent<CtrlPulsingLight> ()._light = lamp;
+		new GameObject ("dimmer").AddComponent<CtrlPulsingLight> ()._light = lamp;
 		var probes = new LightProbes ();
 		var zone = new GameObject ("zone");
 		zone.AddComponent<BoxCollider> ().isTrigger = true;
@@ -19,7 +19,30 @@ public class LookEffectTests : BootTest {
 		Engine.Frames (30);
 		Assert.InRange (water.mainTextureOffset.x, 0.2f, 0.3f);
 		Assert.NotEqual (1, lamp.intensity);
+		for (int i = 0; i < 30; i++) { Engine.Frame (); Assert.InRange (lamp.intensity, 0.5f, 1); }
 		Assert.Same (probes, LightmapSettings.lightProbes);
+	}
+
+	[Fact]
+	public void OutlinesAndThePlayersHighlightGiveBackTheMaterialsTheyReplaced () {
+		var vase = new GameObject ("vase") { tag = "Outline" };
+		var look = vase.AddComponent<MeshRenderer> ();
+		var glaze = new Material (Shader.Find ("Diffuse")) { name = "glaze" };
+		look.sharedMaterials = new[] { glaze };
+		OutlineController.getInstance ().startOutline (vase);
+		Engine.Frames (3);
+		Assert.NotSame (glaze, look.sharedMaterials[0]);
+		Manager.resetGame ();
+		Assert.Same (glaze, look.sharedMaterials[0]);
+		// a material whose shader the highlighter leaves alone comes first
+		var jim = new GameObject ("jim").AddComponent<MeshRenderer> ();
+		jim.sharedMaterials = new[] { new Material (Shader.Find ("Transparent/Diffuse")), new Material (Shader.Find ("Diffuse")) { color = Color.red } };
+		var highlighter = new InGameHighlighter (jim.gameObject);
+		highlighter.setHighlight (HighlightType.SELECTED);
+		Assert.Equal ("Toon/Lighted Outline", jim.materials[1].shader.name);
+		highlighter.setHighlight (HighlightType.NONE);
+		Assert.Equal ("Diffuse", jim.materials[1].shader.name);
+		Assert.Equal (Color.red, jim.materials[1].color);
 	}
 
 	[Fact]

@@ -96,7 +96,7 @@ public class CtrlFocusHighlight : CtrlBase {
 	private void updateHighlight () 
 	{
 		if (perception.highlightNormal.Contains(cachedInteraction) == true) {
-			if (perception.focusInRange == false || perception.focusInteraction == null) {
+			if (perception.focusInRange == false || perception.focusInteraction == null || perception.focusInteraction != cachedInteraction) {
 				perception.highlightNormal.Remove(cachedInteraction);
 			}
 		} else {

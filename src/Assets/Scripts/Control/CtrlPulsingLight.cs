@@ -14,8 +14,8 @@ public class CtrlPulsingLight : CtrlBase {
 
 	public override void ticked () {
 		if (!flicker)
-			light.intensity = pulseMin + Mathf.Sin (Time.time * pulseSpeed) * (pulseMax - pulseMin);
+			_light.intensity = pulseMin + (Mathf.Sin (Time.time * pulseSpeed) * 0.5f + 0.5f) * (pulseMax - pulseMin);
 		else if(Random.Range(0.0f, 1.0f) < Time.deltaTime * pulseSpeed)
-			light.intensity = Random.Range(pulseMin, pulseMax);
+			_light.intensity = Random.Range(pulseMin, pulseMax);
 	}
 }

@@ -102,7 +102,12 @@ public class CtrlObjectFader : CtrlBase {
             FadeoutLOSInfo info = fadedOutObjects[i];
             if (info.hitCollider == null)
             {
+                foreach (var mat in info.alphaMaterials)
+                {
+                    GameObject.Destroy(mat);
+                }
                 fadedOutObjects.RemoveAt(i);
+                --i;
                 continue;
             }
 

@@ -85,6 +85,9 @@ public class OutlineController : CtrlBase {
 		foreach(Renderer r in _fadeInRenderers) {
 			resetMaterial(r);
 		}
+		foreach(Renderer r in new List<Renderer>(_rendererCache.Keys)) {
+			resetMaterial(r);
+		}
 		_fadeOutRenderers = new List<Renderer>();
 		_fadeInRenderers = new List<Renderer>();
 		
@@ -139,8 +142,8 @@ public class OutlineController : CtrlBase {
 				}
 			}
 		}
-		catch {
-			
+		catch (System.Exception e) {
+			Manager.logger.error("Outline material could not be set: " + e, this);
 		}
 	}
 	
@@ -167,8 +170,8 @@ public class OutlineController : CtrlBase {
 				}
 			}
 		}
-		catch {
-			
+		catch (System.Exception e) {
+			Manager.logger.error("Outline material could not be overwritten: " + e, this);
 		}
 	}
 	

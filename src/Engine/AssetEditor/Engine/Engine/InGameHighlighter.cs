@@ -76,8 +76,8 @@ public class InGameHighlighter : IHighlighter {
 						catch {
 							Debug.LogError("Highlight Material Cache Error.");
 						}
+						j++;
 					}
-					j++;
 				}
 				i++;
 			}
@@ -100,13 +100,14 @@ public class InGameHighlighter : IHighlighter {
 						catch {
 							Debug.LogError("Highlight Material Cache Error.");
 						}
+						j++;
 					}
-					j++;
 				}
 				i++;
 			}
 			break;
 			
+		case HighlightType.SELECTEDOUTOFRANGE:
 		case HighlightType.SELECTED:
 			i = 0;
 			foreach(Renderer aRenderer in renderer) {
@@ -123,8 +124,8 @@ public class InGameHighlighter : IHighlighter {
 						catch {
 							Debug.LogError("Highlight Material Cache Error.");
 						}
+						j++;
 					}
-					j++;
 				}
 				i++;
 			}
@@ -146,8 +147,8 @@ public class InGameHighlighter : IHighlighter {
 						catch {
 							Debug.LogError("Highlight Material Cache Error.");
 						}
+						j++;
 					}
-					j++;
 				}
 				i++;
 			}
