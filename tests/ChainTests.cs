@@ -31,6 +31,11 @@ public class ChainTests : BootTest {
 		var byButton = wait (5);
 		var button = step<ActionChainButton> ();
 		button.linkedActionChain = byButton;
+		var look = button.gameObject.AddComponent<tk2dSprite> ();
+		look.Collection = button.gameObject.AddComponent<tk2dSpriteCollectionData> ();
+		look.Collection.spriteNames.AddRange (new[] { "lever", "lever_hover", "lever_down" });
+		button.hoverSprite = "lever_hover";
+		button.pressedSprite = "lever_down";
 		var timed = wait (0.01f);
 		var timer = step<CtrlActionChainTimed> ();
 		timer.actionChain = timed;
@@ -55,7 +60,12 @@ public class ChainTests : BootTest {
 		Manager.player.transform.position = Vector3.zero;
 		Engine.Frames (2);
 		Assert.True (running (exit));
+		button.activateHoover ();
+		Assert.Equal (1, look.spriteId);
+		button.pressed (Vector3.zero);
+		Assert.Equal (2, look.spriteId);
 		button.click (Vector3.zero);
+		Assert.Equal (1, look.spriteId);
 		Assert.Contains (byButton, Manager.menuTriggerControllers);
 		Assert.True (framesUntil (() => running (timed), 0.5));
 		Assert.True (framesUntil (() => running (after), 0.5));

@@ -31,7 +31,7 @@ public class MenuTests : BootTest {
 		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
 		press (KeyCode.Escape);
 		press (KeyCode.Escape);
-		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
+		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
 	}
 
 	[Fact]
@@ -41,6 +41,11 @@ public class MenuTests : BootTest {
 		press (KeyCode.Keypad4);
 		Assert.Equal (0.8f, Manager.settings.soundMusicVolume, 3);
 		Assert.Equal (0.8f, AudioController.GetCategoryVolume ("Music"), 3);
+		// dragging the knob a quarter along the bar gives a quarter
+		var bar = find (options ("musicSlider"), "sliderBar").GetComponent<tk2dSprite> ();
+		float quarter = bar.transform.position.x + bar.GetBounds ().min.x + bar.GetBounds ().size.x / 4;
+		options ("musicSlider").GetComponent<Slider> ().drag (new Vector3 (quarter, 0, 1));
+		Assert.Equal (0.25f, Manager.settings.soundMusicVolume, 2);
 		var hotspotImage = find (options ("hotspotToggle"), "img").GetComponent<tk2dSprite> ();
 		Assert.Equal ("option_checked", hotspotImage.Collection.spriteNames[hotspotImage.spriteId]);
 		click (options ("hotspotToggle"));
@@ -49,7 +54,7 @@ public class MenuTests : BootTest {
 		Assert.False (PlayerPrefs.HasKey ("obdalor_soundMusicVolume"));
 		press (KeyCode.Escape);
 		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
-		Assert.Equal (0.8f, PlayerPrefs.GetFloat ("obdalor_soundMusicVolume"), 3);
+		Assert.Equal (0.25f, PlayerPrefs.GetFloat ("obdalor_soundMusicVolume"), 2);
 		Assert.Equal (0, PlayerPrefs.GetInt ("obdalor_hotspots"));
 	}
 
@@ -101,7 +106,9 @@ public class MenuTests : BootTest {
 		Input.SetAxis ("X axis", 0);
 		press ("joystick button 1");
 		Assert.Equal (Menustate.MAIN, Manager.menu.getMenuState ());
-		press ("joystick button 1");
+		// back on the main page the stick moves the selection down from "start" to "howto"
+		for (int i = 0; i < 3; i++) { Input.SetAxis ("5th axis", -1); Engine.Frames (2); Input.SetAxis ("5th axis", 0); Engine.Frames (2); }
+		press ("joystick button 0");
 		Assert.Equal (Menustate.HOWTO, Manager.menu.getMenuState ());
 		Engine.Frame ();
 		Assert.Equal (new[] { false, false, true }, pages.Select (p => p.activeSelf));

@@ -85,7 +85,7 @@ public class CheatEngine : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Item> entry in cheatItems)
                     {
-                        if(countX > itemsPerLine)
+                        if(countX >= itemsPerLine)
                         {
                             countX = 0;
                             countY++;

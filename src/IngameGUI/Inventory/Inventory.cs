@@ -179,7 +179,7 @@ public class Inventory : MonoBehaviour
             updateInventory();
             Manager.uiController.stopDragging();
 
-            if(Manager.player.getItemIndex(newItem) > 0 && Manager.player.getItemIndex(newItem) < inventoryItems.Length)
+            if(Manager.player.getItemIndex(newItem) >= 0 && Manager.player.getItemIndex(newItem) < inventoryItems.Length)
                 selector.doElementSelection(inventoryItems[Manager.player.getItemIndex(newItem)]);
             
             Manager.logger.info("Successful combination: " + clickedItem + " + " +  handItem, this);

@@ -339,7 +339,7 @@ public class Menu : MonoBehaviour
             {
                 quitMenu();
             }
-            else if (menuState != Menustate.INTRO)
+            else if (menuState != Menustate.INTRO && menuState != Menustate.MAIN)
             {
                 changeMenuState(lastMenuState);
             }

@@ -17,6 +17,11 @@ public class ActionChainButton : UIElement {
 		try {
 			image=transform.FindChild("img").GetComponent<tk2dSprite>();
 		} catch {};
+		if (image!=null) {
+			normalSpriteId=image.spriteId;
+			if (pressedSprite!=string.Empty) pressedSpriteId=image.GetSpriteIdByName(pressedSprite);
+			if (hoverSprite!=string.Empty) hoverSpriteId=image.GetSpriteIdByName(hoverSprite);
+		}
 	}
 	
 	#region overridden methods

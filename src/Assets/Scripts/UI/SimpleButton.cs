@@ -58,7 +58,7 @@ public class SimpleButton : UIElement
 
     public override void deactivateHoover()
     {
-        if (this.hoverSpriteId > -1)
+        if (this.hoverSpriteId > -1 || this.pressedSpriteId > -1)
         {
             this.image.spriteId = this.normalSpriteId;
         }

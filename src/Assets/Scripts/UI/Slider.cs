@@ -38,7 +38,7 @@ public class Slider : UIElement
 
     public override void drag(Vector3 dragTargetPosition)
     {
-        this.sliderValueNormalized = Mathf.Clamp01((this.sliderSprite.transform.position.x - this.sliderPositionXMin) / this.sliderLength);
+        this.sliderValueNormalized = Mathf.Clamp01((dragTargetPosition.x - this.sliderPositionXMin) / this.sliderLength);
         this.setNewSliderPosition(dragTargetPosition.x);
     }
 

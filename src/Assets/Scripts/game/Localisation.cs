@@ -100,7 +100,7 @@ public class Localisation : NonMonoBehaviour {
 				}
 				
 				// Add to available languages
-				if (!error && tempID != string.Empty && tempName != string.Empty) this.availableLanguages.Add (tempID, tempName);
+				if (!error && tempID != string.Empty && tempName != string.Empty && !this.availableLanguages.ContainsKey (tempID)) this.availableLanguages.Add (tempID, tempName);
 			}
 		}
 		
@@ -134,8 +134,9 @@ public class Localisation : NonMonoBehaviour {
 				using (StreamReader reader = new StreamReader (localisationPath + "eng.xml")) {
 					doc.LoadXml (reader.ReadToEnd ());
 				}
-			} catch {
+			} catch (Exception fallback) {
 				error = true;
+				Manager.logger.error("Could not open 'eng.xml'. " + fallback, this);
 			}
 			if (!error) {
 				Manager.settings.languageID = "eng";
@@ -144,7 +145,7 @@ public class Localisation : NonMonoBehaviour {
 		
 		if (!error) {
 			XmlNode fontNode = doc.SelectSingleNode ("/obdalor/language/font");
-			fontID = fontNode.InnerText;
+			if (fontNode != null) fontID = fontNode.InnerText;
 			
 			// Get textline nodes;
 			XmlNodeList textlinesNode = doc.SelectNodes ("/obdalor/textlines/textline");
@@ -163,6 +164,8 @@ public class Localisation : NonMonoBehaviour {
 						error = true;
 					}
 				} catch (NullReferenceException) {
+					error = true;
+				} catch (ArgumentException) {
 					error = true;
 				}
 			}

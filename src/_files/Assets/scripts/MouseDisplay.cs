@@ -45,7 +45,7 @@ public class MouseDisplay : MonoBehaviour
                             if (Manager.settings.controllerEnabled)
                             {
                                 changeCursor(CursorType.INTERACT_XBOX);
-                                return;
+                                break;
                             }
                             else
                             {
@@ -74,7 +74,7 @@ public class MouseDisplay : MonoBehaviour
                             if (Manager.settings.controllerEnabled)
                             {
                                 changeCursor(CursorType.TALK_XBOX);
-                                return;
+                                break;
                             }
                             else
                             {
@@ -118,7 +118,7 @@ public class MouseDisplay : MonoBehaviour
                             if (Manager.settings.controllerEnabled)
                             {
                                 changeCursor(CursorType.GRAB_XBOX);
-                                return;
+                                break;
                             }
                             else
                             {
@@ -155,7 +155,7 @@ public class MouseDisplay : MonoBehaviour
                             if (Manager.settings.controllerEnabled)
                             {
                                 changeCursor(CursorType.ITEMNEEDED_XBOX);
-                                return;
+                                break;
                             }
                             else
                             {

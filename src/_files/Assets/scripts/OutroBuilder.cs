@@ -215,7 +215,7 @@ public class OutroBuilder : MonoBehaviour
             outroData[outroData.Count - 1].names.Add("Der besten aller Freunde Helga F.");
             outroData[outroData.Count - 1].names.Add("Dem süssen Monsterkätzchen Minka");
             outroData[outroData.Count - 1].names.Add("Einem verrücken Mädchen");
-            outroData.Add(new OutroElement("Selin Arkan thanks dankt"));
+            outroData.Add(new OutroElement("Selin Arkan dankt"));
             outroData[outroData.Count - 1].names.Add("Lieblingsmensch Reto I.");
             outroData[outroData.Count - 1].names.Add("Egopusher Vreni & Ruedi I.");
             outroData.Add(new OutroElement("Reto Imhof dankt"));

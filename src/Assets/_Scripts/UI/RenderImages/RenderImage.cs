@@ -27,7 +27,7 @@ public class RenderImage : MonoBehaviour {
 	public void startRendering () {
 		if (renderTexture == null) {
 			renderTexture = new RenderTexture(Manager.settings.screenHeight/aspectRatio[1]*aspectRatio[0], Manager.settings.screenHeight, 8);
-			renderTexture.antiAliasing = QualitySettings.antiAliasing;
+			renderTexture.antiAliasing = Mathf.Max(1, QualitySettings.antiAliasing);
 			renderTexture.Create();
 			materialWithTheTexture.mainTexture = renderTexture;
 		}
@@ -43,5 +43,10 @@ public class RenderImage : MonoBehaviour {
 		cameraToRender.gameObject.SetActive(false);
 		cameraToRender.targetTexture = null;
 		Camera.main.cullingMask = cacheCullingMask;
+	}
+
+	public void OnDestroy () {
+		if (renderTexture != null)
+			Destroy(renderTexture);
 	}
 }

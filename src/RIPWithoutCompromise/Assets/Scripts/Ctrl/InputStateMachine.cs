@@ -74,7 +74,7 @@ public class InputStateMachine
 
     public InputState getLastState()
     {
-        if (_stateStack.Count > 2)
+        if (_stateStack.Count > 1)
         {
             return _stateStack[_stateStack.Count - 2];
         }

@@ -70,7 +70,7 @@ public class PaginationPopup : Popup {
 		float cHeight = 0f;
 		_paginated.Add(new List<UIElement>());
 		foreach (UIElement e in uiElements) {
-			if (cHeight < getHeight()) {
+			if (cHeight == 0f || cHeight + e.getHeight() <= getHeight()) {
 				_paginated[c].Add(e);
 				cHeight += e.getHeight();
 			}
