@@ -85,6 +85,17 @@ public class AchievementTests : BootTest {
 	}
 
 	[Fact]
+	public void TheOlderAchievementRecordKeepsItsFlagsThroughItsSaveData () {
+		var record = new GameObject ("record").AddComponent<Achievements> ();
+		record.setSuperRetroDone (true);
+		record.setLikeABossDone (true);
+		record.setWalkingDone (true);
+		var copy = new GameObject ("copy").AddComponent<Achievements> ();
+		copy.setLoadedData (record.getSaveObject ());
+		Assert.True (copy.getSuperRetroDone () && copy.getLikeABossDone () && copy.getWalkingDone ());
+	}
+
+	[Fact]
 	public void LikeABossWaitsForEveryOtherAchievement () {
 		var c = achievements;
 		foreach (var basic in new[] { c.achievementTutorial, c.achievementSpiderlair, c.achievementBugcity, c.achievementSecretlab,
