@@ -3,9 +3,11 @@ using Xunit;
 
 // Input routed by state, walking the player, the camera, hotspots; a floor and a wall stand in for a level.
 public class InputWalkTests : BootTest {
+	readonly GameObject floor;
+
 	public InputWalkTests () {
 		behindTheLicenceCheck (Gamestate.LOOP);
-		var floor = new GameObject ("floor") { tag = "Walkable" };
+		floor = new GameObject ("floor") { tag = "Walkable" };
 		floor.AddComponent<BoxCollider> ().size = new Vector3 (20, 1, 20);
 		floor.transform.position = new Vector3 (0, -0.5f, 0);
 		var wall = new GameObject ("wall");
@@ -36,6 +38,35 @@ public class InputWalkTests : BootTest {
 		Input.SetAxis ("Vertical", 0);
 		Engine.Frames (5);
 		Assert.True (Manager.player.isPlayingAnimation ("idle"));
+	}
+
+	[Fact]
+	public void ThePlayerSlidesAlongAWallHeWalksInto () {
+		var wall = new GameObject ("side wall");
+		wall.AddComponent<BoxCollider> ().size = new Vector3 (1, 4, 20);
+		wall.transform.position = new Vector3 (2.5f, 2, 0);
+		Input.SetAxis ("Horizontal", 1);
+		Engine.Frames (150);
+		Assert.InRange (player.x, 1.4f, 2);
+		Input.SetAxis ("Horizontal", 0.5f);
+		Input.SetAxis ("Vertical", 1);
+		Engine.Frames (30);
+		Assert.InRange (player.x, 1.4f, 2);
+		Assert.True (player.z > 1);
+	}
+
+	[Fact]
+	public void ANewGamesPlayerWalksFromWhereTheLevelSetHimDown () {
+		Engine.levelBuilders["tutorial"] = () => new GameObject ("MasterPivot_tutorial") { tag = "LevelContainer" };
+		Manager.menu.startGame ();
+		Assert.True (framesUntil (() => Manager.triggerControllers.Contains (Manager.menu.actionChainAfterIntro)));
+		Assert.True (framesUntil (() => !Manager.triggerControllers.Contains (Manager.menu.actionChainAfterIntro)));
+		floor.GetComponent<BoxCollider> ().size = new Vector3 (40, 1, 40);
+		floor.transform.position = player - new Vector3 (0, 0.5f, 0);
+		Vector3 start = player;
+		Input.SetAxis ("Horizontal", 1);
+		Engine.Frames (240);
+		Assert.True (Vector3.Distance (start, player) > 10);
 	}
 
 	[Fact]

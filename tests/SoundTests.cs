@@ -32,7 +32,7 @@ public class SoundTests : BootTest {
 		Assert.True (AudioController.IsPlaying ("steps_outdoor"));
 		Assert.False (AudioController.IsPlaying ("steps_default"));
 		Input.SetAxis ("Vertical", 0);
-		Engine.Frames (130);
+		Engine.Frames (120);
 		Assert.InRange (playing.volume, 0.38f, 0.4f);
 		Input.SetAxis ("Vertical", -1);
 		Assert.True (framesUntil (() => !scape.containsAgent, 3));

@@ -182,7 +182,7 @@ public class Walker : MonoBehaviour {
 				if (Vector3.Angle(axisProjected,normalProjected)<90-rotationThreshold) {
 					// decline ends
 					walkState=WalkState.WALKDOWN;
-					Plane relativePlane=new Plane(inputAxis,transform.position);
+					Plane relativePlane=new Plane(transform.position,inputAxis);
 					if (relativePlane.GetSide(hit.point)) {
 						// rotate over ground
 						newUp=HelperFunctions.ConstantSlerp(newUp,hit.normal,rotationSpeedDown);
@@ -206,7 +206,7 @@ public class Walker : MonoBehaviour {
 					Debug.DrawLine(transform.position,transform.position+inputAxis.normalized*enter,Color.magenta,5);
 				} else {
 					// normal walking in range of slopes and not over decline
-					Plane relativePlane=new Plane(inputAxis,transform.position);
+					Plane relativePlane=new Plane(transform.position,inputAxis);
 					if (relativePlane.GetSide(hit.point)) {
 						// rotate over ground
 						newUp=HelperFunctions.ConstantSlerp(newUp,hit.normal,rotationSpeedDown);
