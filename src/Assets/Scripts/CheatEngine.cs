@@ -35,9 +35,6 @@ public class CheatEngine : MonoBehaviour {
     public Texture flash_up;
     public Texture flash_down;
 
-    public CheatEngine() {
-
-    }
     public void Update() {
 
 		if (Manager.state == Gamestate.LOOP) {

@@ -8,9 +8,6 @@ public class InteractionCollection : InteractionObject
 	public int activeInteraction;
 	public bool autoSwitch;
 
-    public InteractionCollection() {
-
-    }
 	public void selectInteraction(int id)
 	{
 		if (id >= 0 && id < interactionList.Length) {

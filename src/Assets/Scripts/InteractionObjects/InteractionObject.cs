@@ -21,10 +21,6 @@ public abstract class InteractionObject : MonoBehaviour, ISavableObject, IHighli
 
     private IHighlighter highlighter;
 
-    protected InteractionObject()
-    {
-    }
-
     public abstract void interact();
 
     public abstract void lookAt();

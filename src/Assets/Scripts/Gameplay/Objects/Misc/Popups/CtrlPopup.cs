@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class CtrlPopup : CtrlBase {
 	
-	public CtrlPopup() {
-	}
-	
 	public void Start() {
 		Manager.popupController = this;
 	}
