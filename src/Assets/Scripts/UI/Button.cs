@@ -9,10 +9,6 @@ public class Button : UIElement
     private int hoverSpriteId = -1;
     private int normalSpriteId = -1;
 
-    public Button()
-    {
-    }
-
     public void Awake()
     {
         this.gameObject.tag = "UIElement";

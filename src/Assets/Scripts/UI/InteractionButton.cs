@@ -9,10 +9,6 @@ public class InteractionButton : UIElement
     private int cachedSprite;
     private bool isDown;
 
-    public InteractionButton()
-    {
-    }
-
     public void Start()
     {
         this.gameObject.tag = "UIElement";

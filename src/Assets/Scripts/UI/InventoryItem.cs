@@ -7,10 +7,6 @@ public class InventoryItem : UIElement
     public int itemIndex;
     public tk2dSprite itemImage;
 
-    public InventoryItem()
-    {
-    }
-
     public void Start()
     {
         if (this.targetObject == null)

@@ -8,10 +8,6 @@ public class SimpleButton : UIElement
     private int hoverSpriteId = -1;
     private int normalSpriteId = -1;
 
-    public SimpleButton()
-    {
-    }
-
     public void Start()
     {
         if (this.targetObject == null)

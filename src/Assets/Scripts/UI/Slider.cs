@@ -10,10 +10,6 @@ public class Slider : UIElement
     private float sliderPositionXMax;
     private float sliderValueNormalized;
 
-    public Slider()
-    {
-    }
-
     private void Start()
     {
         if (this.targetObject == null)

@@ -6,10 +6,6 @@ public class Toggle : UIElement
     private tk2dSprite toggleSprite;
     private bool initialized;
 
-    public Toggle()
-    {
-    }
-
     public void Start()
     {
         if (this.targetObject == null)

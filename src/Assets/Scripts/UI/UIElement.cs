@@ -27,10 +27,6 @@ public class UIElement : MonoBehaviour, ISelectable
     {
     };
 
-    public UIElement()
-    {
-    }
-
     public virtual Vector3 getScreenPosition()
     {
         if (this.gameObject.activeInHierarchy && this.gameObject.collider != null && this.gameObject.collider.enabled)

@@ -5,10 +5,6 @@ public class Version : MonoBehaviour
 {
     private tk2dTextMesh text;
 
-    public Version()
-    {
-    }
-
     public void Start()
     {
         this.text = base.transform.GetComponentInChildren<tk2dTextMesh>();

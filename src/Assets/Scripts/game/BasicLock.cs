@@ -4,8 +4,6 @@ public class BasicLock : ILock {
 
 	private bool _locked;
 
-	public BasicLock () {}
-
 	public void setLocked (bool val) {
 		_locked = val;
 	}

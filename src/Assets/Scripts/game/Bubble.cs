@@ -39,9 +39,6 @@ public class Bleeding {
 	public bool bottom;
 	public bool left;
 	
-	public Bleeding () {
-	}
-	
 	public bool isBleeding() {
 		if (top || right || bottom || left) {
 			return true;

@@ -9,8 +9,6 @@ public class Gameloop : MonoBehaviour, ILockable {
 	private ILock _ingameShutter;
 	private List<ILock> _locks = new List<ILock>();
 
-	public Gameloop() {}
-	
 	public void Awake () {
 		Manager.setupManager();
 		Manager.logger.init();

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class InputHandler : NonMonoBehaviour {
 
-	public InputHandler () {}
-
 	public override void init () {
 		base.init ();
 	}	

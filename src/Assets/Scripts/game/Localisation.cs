@@ -19,8 +19,6 @@ public class Localisation : NonMonoBehaviour {
 	private string localisationPath;
 	private bool error;
 		
-	public Localisation() {}
-
 	public override void init() {
 		
 		localisationPath = Application.dataPath + "/localisation/";

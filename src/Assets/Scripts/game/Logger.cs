@@ -11,8 +11,6 @@ public class Logger : NonMonoBehaviour {
 	private string logDateTimeFormat;
 	private string logFileDateTimeFormat;
 	
-	public Logger () {}
-	
 	public override void init () {
 		logTimeFormat = "HH:mm:ss";
 		logDateTimeFormat = "yyyy/MM/dd HH:mm:ss";
