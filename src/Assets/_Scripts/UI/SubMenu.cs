@@ -5,9 +5,6 @@ public class SubMenu : MonoBehaviour {
 	
 	public List<UIElement> childUIElements = new List<UIElement>();
 	
-	public SubMenu() {
-	}
-	
 	public List<UIElement> getSelectablesElements()
 	    {
 		return childUIElements;

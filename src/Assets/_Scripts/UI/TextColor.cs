@@ -8,9 +8,6 @@ public class TextColor : MonoBehaviour {
 	
 	private tk2dTextMesh text;
 	
-	public TextColor() {
-	}
-	
 	public void Start(){
 		text = transform.GetComponentInChildren<tk2dTextMesh>();
 		if (overwriteFontColor) {

@@ -6,9 +6,6 @@ public class TextDisplay : UIElement {
 	private string oldFontID;
 	private string oldLanguageID;
 	
-	public TextDisplay() {
-	}
-	
 	public void Start(){
 		text = transform.GetComponent<tk2dTextMesh>();
 		defaultFont = text.font;

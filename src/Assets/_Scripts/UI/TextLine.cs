@@ -12,9 +12,6 @@ public class TextLine : MonoBehaviour {
 	private tk2dTextMesh text;
 	private tk2dFontData defaultFont;
 	
-	public TextLine() {
-	}
-	
 	public void Start(){
 		text = transform.GetComponentInChildren<tk2dTextMesh>();
 		defaultFont = text.font;

@@ -7,6 +7,4 @@ public class SaveGameObject
 {
     public SerializableDictionary<string, SaveData> data = new SerializableDictionary<string, SaveData>();
 
-    public SaveGameObject () {
-    }
 }

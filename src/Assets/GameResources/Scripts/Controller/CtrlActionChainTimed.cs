@@ -10,7 +10,6 @@ public class CtrlActionChainTimed : CtrlBase {
 	public bool repeat = true;
 	public bool unhookChainWhenStopped = false;
 
-    public CtrlActionChainTimed():base(){   }
 	
 	// Use this for initialization
 	public void Awake(){

@@ -1,5 +1,3 @@
 public class BasicSelector<T> : Selector<T> where T : ISelectable {
 	
-	public BasicSelector() {
-	}
 }

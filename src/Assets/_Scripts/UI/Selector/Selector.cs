@@ -11,9 +11,6 @@ public abstract class Selector<T> where T : ISelectable {
 	
 	private T _selected = default(T);
 	
-	protected Selector() {
-	}
-	
 	protected void raiseSelectedEvent(T element) {
 	     elementSelected(element);
 	}

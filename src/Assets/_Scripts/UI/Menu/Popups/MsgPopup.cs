@@ -4,9 +4,6 @@ public class MsgPopup : Popup {
 	
 	public tk2dTextMesh textMesh;
 	
-	public MsgPopup() {
-	}
-
 	public void setMsg(string msg) {
 		if (textMesh != null) {
 			textMesh.text = msg;

@@ -11,9 +11,6 @@ public abstract class Popup : MonoBehaviour {
 	private Selector<UIElement> _selector = new BasicSelector<UIElement>();
 	private PopupCallback _callback = delegate {};
 	
-	protected Popup() {
-	}
-
 	public void openPopup() {
 		openPopup(delegate{});
 	}

@@ -23,9 +23,6 @@ public abstract class CtrlPanel : CtrlBase, IShuttable {
 	private Selector<UIElement> _gotoSelector;
 	private SmoothType _smoothType = SmoothType.BERP;
 	
-	protected CtrlPanel() {
-	}
-	
 	private void Start() {
 		_selector.setSelectables(uiElements);
 		_selector.addSelectable(Manager.inventory.inventoryToggle);

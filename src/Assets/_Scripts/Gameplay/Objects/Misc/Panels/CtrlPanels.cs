@@ -4,9 +4,6 @@ public class CupNBallsPanel : CtrlPanel {
 	
 	public CtrlCupNBalls cupNBallsController;
 	
-	public CupNBallsPanel() {
-	}
-	
 	public override void stopControlledSystem() {
 		cupNBallsController.shutDown();
 	}
@@ -16,9 +13,6 @@ public class SafePanel : CtrlPanel {
 
     public CtrlSafe safeController;
     public Safe safe;
-
-	public SafePanel() {
-	}
 
 	
 	public override void stopControlledSystem() {

@@ -10,9 +10,6 @@ public class TogglePanel : CtrlFinite {
 	/// </summary>
 	public bool openState = false;
 	
-	public TogglePanel() {
-	}
-	
 	public override void started() {
 		if (panel != null) {
 			if (openState) {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class UnlockSpeedRun : CtrlFinite {
     
-    public UnlockSpeedRun():base(){}
-
 
 	public override void started () {
         AchievementController.getInstance().achievementSpeedRun.gameFinished();
