@@ -32,7 +32,6 @@ public class OutlineController : CtrlBase {
 	
 	
 	
-	private static Dictionary<string, int> cw;
 
     public void Start() {
 		Manager.playerControllers.Add(this);
