@@ -5,10 +5,6 @@ public class ActionChainOnStart : MonoBehaviour
     public CtrlFinite actionChain;
     private bool _done;
 
-    public ActionChainOnStart()
-    {
-    }
-
     public void Start()
     {
         if (!this._done)

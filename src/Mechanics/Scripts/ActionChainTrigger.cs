@@ -8,10 +8,6 @@ public class ActionChainTrigger : MonoBehaviour
     public bool reactOnlyToPlayer;
     public LayerMask layerMask;
 
-    public ActionChainTrigger()
-    {
-    }
-
     public void OnTriggerEnter(Collider otherCollider)
     {
         if ((this.layerMask.value & 1 << otherCollider.gameObject.layer) == 0 && ((this.reactOnlyToPlayer && otherCollider.tag == "Player") || (!this.reactOnlyToPlayer && (this.triggerCollider == null || this.triggerCollider == otherCollider))))

@@ -1,6 +1,3 @@
 public class BasicPanel : CtrlPanel
 {
-    public BasicPanel()
-    {
-    }
 }
