@@ -178,7 +178,7 @@ public class CtrlPerception : CtrlBase {
     private void updateNearbyList() {
         _nearbyList.Clear();
 
-        var objectsInRange = Physics.OverlapSphere(transform.position, nearbyRange, (int) interactionLayers);
+        var objectsInRange = Physics.OverlapSphere(transform.position, nearbyRange, interactionLayers);
 
         // iterate over overlapping objects and add... if they are interaction objects!
         foreach (var col in objectsInRange) {
@@ -305,7 +305,7 @@ public class CtrlPerception : CtrlBase {
     public bool isObjectVisible(InteractionObject obj) {
         if (Camera.main != null &&
             Physics.Raycast(obj.transform.position, Camera.main.transform.position - obj.transform.position,
-                            Vector3.Distance(obj.transform.position, Camera.main.transform.position), (int) interactionBlockLayers)) {
+                            Vector3.Distance(obj.transform.position, Camera.main.transform.position), interactionBlockLayers)) {
             return false;
         }
         return true;

@@ -59,8 +59,7 @@ public class CraneNode : PathNode, ISavableObject {
 	/// </returns>
 	public CraneLoad getTopLoad() {
 		if (loadStack.Count>0) {
-			CraneLoad load = crane.getLoad(loadStack[loadStack.Count-1]);
-			return load;
+			return crane.getLoad(loadStack[loadStack.Count-1]);
 		}
 		return null;
 	}
