@@ -24,8 +24,8 @@ public class CtrlObjectFader : CtrlBase {
         new System.Collections.Generic.List<FadeoutLOSInfo>();
 
     public void Start(){
-        this._fadedLayer = (LayerMask) LayerMask.NameToLayer("FadingObjectFaded");
-        this._unfadedLayer = (LayerMask) LayerMask.NameToLayer("FadingObject");
+        this._fadedLayer = LayerMask.NameToLayer("FadingObjectFaded");
+        this._unfadedLayer = LayerMask.NameToLayer("FadingObject");
     }
 
     FadeoutLOSInfo findLosInfo(Renderer r)
