@@ -4,11 +4,11 @@ using Random = UnityEngine.Random;
 
 public class Ant : Character
 {
-    private Ant.AntState _currentState;
-    private Ant.AntState _previousState;
+    private AntState _currentState;
+    private AntState _previousState;
     public Vector3 defaultPosition = Vector3.zero;
 
-    public Ant.AntState currentState
+    public AntState currentState
     {
         get { return this._currentState; }
         set
@@ -18,7 +18,7 @@ public class Ant : Character
         }
     }
 
-    public Ant.AntState previousState
+    public AntState previousState
     {
         get { return this._previousState; }
     }

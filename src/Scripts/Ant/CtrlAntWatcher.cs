@@ -49,7 +49,7 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         }
         catch
         {
-            this.antAnimations = (Animation)null;
+            this.antAnimations = null;
         }
         if(this.speaker == null)
             this.speaker =  GetComponent<Speaker>();
@@ -57,7 +57,7 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
 
     public void Start()
     {
-        Manager.nscControllers.Add((CtrlBase)this);
+        Manager.nscControllers.Add(this);
     }
 
     public void OnDisable()
@@ -126,22 +126,22 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         }
         else
         {
-            if ((UnityEngine.Object)this.forceCatchCollider != (UnityEngine.Object)null && forceCatchCollider.bounds.Contains(Manager.player.transform.position))
+            if (this.forceCatchCollider != null && forceCatchCollider.bounds.Contains(Manager.player.transform.position))
             {
                 this.doomedPlayer = Manager.player.gameObject;
                 this.catchPlayer();
             }
             else
             {
-                bool flag = false;
-                float num1 = -(this.watchAngleV / 2f);
-                while ((double)num1 < (double)this.watchAngleV / 2.0)
+                bool hitOther = false;
+                float angleV = -(this.watchAngleV / 2f);
+                while (angleV < this.watchAngleV / 2f)
                 {
-                    float num2 = -(this.watchAngleH / 2f);
-                    while ((double)num2 < (double)this.watchAngleH / 2.0)
+                    float angleH = -(this.watchAngleH / 2f);
+                    while (angleH < this.watchAngleH / 2f)
                     {
-                        this.lookDirection = Quaternion.Euler(new Vector3(num1, num2, 0.0f));
-                        flag = false;
+                        this.lookDirection = Quaternion.Euler(new Vector3(angleV, angleH, 0.0f));
+                        hitOther = false;
                         if (Physics.Raycast(this.transform.position + this.watchRayOffset, this.lookDirection * this.transform.forward, out this.hit, this.watchDistance))
                         {
                             if (this.hit.transform.tag.Equals("Player"))
@@ -150,22 +150,22 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
                                 this.changeTargetState(TargetState.DANGER);
                                 return;
                             }
-                            flag = true;
+                            hitOther = true;
                         }
-                        if (flag)
+                        if (hitOther)
                             Debug.DrawLine(this.transform.position + this.watchRayOffset, this.hit.point, Color.red);
                         else
-                            Debug.DrawRay(this.transform.position + this.watchRayOffset, (Vector3)(this.lookDirection * this.transform.forward) * this.watchDistance, Color.white);
-                        num2 += this.angleSteps;
+                            Debug.DrawRay(this.transform.position + this.watchRayOffset, this.lookDirection * this.transform.forward * this.watchDistance, Color.white);
+                        angleH += this.angleSteps;
                     }
-                    num1 += this.angleSteps;
+                    angleV += this.angleSteps;
                 }
-                if ((double)Vector3.Distance(this.transform.position + this.watchRayOffset, Manager.player.transform.position) < (double)this.instantCatchRadius)
+                if (Vector3.Distance(this.transform.position + this.watchRayOffset, Manager.player.transform.position) < this.instantCatchRadius)
                 {
                     this.doomedPlayer = Manager.player.gameObject;
                     this.catchPlayer();
                 }
-                else if ((double)Vector3.Distance(this.transform.position + this.watchRayOffset, Manager.player.transform.position) < (double)this.hearRadius)
+                else if (Vector3.Distance(this.transform.position + this.watchRayOffset, Manager.player.transform.position) < this.hearRadius)
                 {
                     this.doomedPlayer = Manager.player.gameObject;
                     this.changeTargetState(TargetState.DANGER);
@@ -181,7 +181,7 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         this.speaker.enableAnimations(false);
         this.speaker.mute();
         this.changeTargetState(TargetState.CATCHED);
-        if (this.cameraTransform != (UnityEngine.Object)null)
+        if (this.cameraTransform != null)
             Manager.ctrlPlayerCam.followTarget = this.cameraTransform;
         else
             Manager.ctrlPlayerCam.followTarget = this.transform;
@@ -193,8 +193,8 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         this.changeTargetState(TargetState.UNKNOWN);
         Manager.inputMediatorController.unblockInput();
         Manager.ctrlPlayerCam.followTarget = null;
-        this.doomedPlayer = (GameObject)null;
-        if (this.actionChain != (UnityEngine.Object)null)
+        this.doomedPlayer = null;
+        if (this.actionChain != null)
             Manager.hookTriggerController(this.actionChain);
     }
 
@@ -237,9 +237,9 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
     public SaveData getSaveObject()
     {
         SaveData saveData = new SaveData();
-        saveData.addData("antwatcher_targetState", (object)this.targetState.ToString());
-        saveData.addData("antwatcher_timePlayerVisible", (object)this.timePlayerVisible);
-        saveData.addData("antwatcher_timePlayerCatched", (object)this.timePlayerCatched);
+        saveData.addData("antwatcher_targetState", this.targetState.ToString());
+        saveData.addData("antwatcher_timePlayerVisible", this.timePlayerVisible);
+        saveData.addData("antwatcher_timePlayerCatched", this.timePlayerCatched);
         if(doomedPlayer != null)
             saveData.addData("antwatcher_hasDoomedPlayer", true);
         else
@@ -255,7 +255,7 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         if ((bool)loadedData.getData("antwatcher_hasDoomedPlayer"))
             this.doomedPlayer = Manager.player.gameObject;
         else
-            this.doomedPlayer = (GameObject)null;
+            this.doomedPlayer = null;
 
         Animation[] animations = this.gameObject.GetComponentsInChildren<Animation>(true);
         try
@@ -264,7 +264,7 @@ public class CtrlAntWatcher : CtrlBase, ISavableObject
         }
         catch
         {
-            this.antAnimations = (Animation)null;
+            this.antAnimations = null;
         }
         this.setAnimations();
     }

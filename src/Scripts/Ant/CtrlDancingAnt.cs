@@ -17,7 +17,7 @@ public class CtrlDancingAnt : CtrlBase
 
     public void Start()
     {
-        Manager.nscControllers.Add((CtrlBase)this);
+        Manager.nscControllers.Add(this);
         this.cacheAntPosition = this.antComponent.transform.position;
     }
 
@@ -29,7 +29,7 @@ public class CtrlDancingAnt : CtrlBase
     public override void started()
     {
         if (this.suspicionTrigger != null)
-          this.suspicionTrigger.interacted += new InteractionObject.EventHandler(this.setSuspicious);
+          this.suspicionTrigger.interacted += this.setSuspicious;
         this.antComponent.transform.position = this.cacheAntPosition;
         this.antComponent.currentState = Ant.AntState.WAITING;
         this.suspicious = false;
@@ -38,7 +38,7 @@ public class CtrlDancingAnt : CtrlBase
     public override void stopped()
     {
         if (this.suspicionTrigger != null)
-            this.suspicionTrigger.interacted -= new InteractionObject.EventHandler(this.setSuspicious);
+            this.suspicionTrigger.interacted -= this.setSuspicious;
     }
 
     public override void ticked()
@@ -65,8 +65,8 @@ public class CtrlDancingAnt : CtrlBase
             case Ant.AntState.DANCING:
                 if (this.checkForDanceMusic())
                     break;
-                this.stopDanceActionChain.finished -= new CtrlFinite.CtrlFiniteCallback(this.stopDance);
-                this.stopDanceActionChain.finished += new CtrlFinite.CtrlFiniteCallback(this.stopDance);
+                this.stopDanceActionChain.finished -= this.stopDance;
+                this.stopDanceActionChain.finished += this.stopDance;
                 Manager.hookTriggerController(this.stopDanceActionChain);
                 break;
         }
@@ -85,7 +85,7 @@ public class CtrlDancingAnt : CtrlBase
 
     private void stopDance(CtrlFinite stopChain)
     {
-        stopChain.finished -= new CtrlFinite.CtrlFiniteCallback(this.stopDance);
+        stopChain.finished -= this.stopDance;
         this.antComponent.currentState = Ant.AntState.WAITING;
     }
 

@@ -56,12 +56,12 @@ public class SoundScapeController : CtrlBase
             this.soundScape.totalVolPercent = this.fadeCounter;
             this.fadeCounter += Time.deltaTime * this.soundScape.fadeSpeed;
         }
-        else if (!this.soundScape.isPlaying && (double)this.fadeCounter > 0.0)
+        else if (!this.soundScape.isPlaying && this.fadeCounter > 0.0)
         {
             this.soundScape.totalVolPercent = this.fadeCounter;
             this.fadeCounter -= Time.deltaTime * this.soundScape.fadeSpeed;
         }
-        else if (!this.soundScape.containsAgent && (double)this.fadeCounter < 0.0)
+        else if (!this.soundScape.containsAgent && this.fadeCounter < 0.0)
         {
             this.soundScape.totalVolPercent = 0.0f;
             this.fadeCounter = 0.0f;

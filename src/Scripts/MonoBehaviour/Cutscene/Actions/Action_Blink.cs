@@ -18,7 +18,7 @@ public class Action_Blink : CutsceneAction
         if ( Application.isPlaying && this.blinkingRenderer != null)
         {
             this.currentBlinksPerSecond = this.maxBlinksPerSecond * value;
-            if((double)this.timeSinceBlink >= (1.0 / (double)this.currentBlinksPerSecond))
+            if(this.timeSinceBlink >= (1.0 / this.currentBlinksPerSecond))
             {
                 this.timeSinceBlink = 0.0f;
                 if(this.blinkingRenderer.enabled)

@@ -6,7 +6,7 @@ using Random = UnityEngine.Random;
 [CutsceneEventOverrideNameAttribute("Shake")]
 public class Action_Shake : CutsceneAction
 {
-    public Action_Shake.ShakeType type;
+    public ShakeType type;
     public float maxOffset = 1f;
     public float speed = 1f;
     private float sineAngle;

@@ -22,8 +22,8 @@ public class Action_Slideshow : CutsceneAction
         if (Application.isPlaying && this.slideshowRenderers.Length > 0)
         {
             this.currentSlidesPerSecond = this.maxSlidesPerSecond * value;
-            if ((double)this.timeSinceSlide >=
-            1.0 / (double)this.currentSlidesPerSecond || !playing)
+            if (this.timeSinceSlide >=
+            1.0 / this.currentSlidesPerSecond || !playing)
             {
                 this.timeSinceSlide = 0.0f;
                 playing = true;
@@ -60,7 +60,7 @@ public class Action_Slideshow : CutsceneAction
 
     private void enableSlide(int id, bool enable)
     {
-        if (this.slideshowRenderers.Length <= 0 || id >= this.slideshowRenderers.Length || this.slideshowRenderers[id] == (UnityEngine.Object)null)
+        if (this.slideshowRenderers.Length <= 0 || id >= this.slideshowRenderers.Length || this.slideshowRenderers[id] == null)
             return;
         this.slideshowRenderers[id].enabled = enable;
     }
