@@ -121,11 +121,11 @@ public class IntroPlayer : MonoBehaviour
         // set the full screen
         if(Screen.fullScreen)
         {
-            PlayerPrefs.SetInt( "obdalor_fullscreen", (int)1 );
+            PlayerPrefs.SetInt( "obdalor_fullscreen", 1 );
         }
         else
         {
-            PlayerPrefs.SetInt( "obdalor_fullscreen", (int)0 );
+            PlayerPrefs.SetInt( "obdalor_fullscreen", 0 );
         }
     }
 	
