@@ -20,7 +20,7 @@ public class Safe : MonoBehaviour, IEnumerable<SafeKeyhole>
 	#region IEnumerable
 	IEnumerator IEnumerable.GetEnumerator ()
 	{
-		return (IEnumerator)keyholes.GetEnumerator();
+		return keyholes.GetEnumerator();
 	}
 	#endregion
 
