@@ -10,9 +10,9 @@ public class SetRenderQueue : MonoBehaviour
 
     protected void Awake()
     {
-        foreach (Renderer componentsInChild in gameObject.GetComponentsInChildren<Renderer>(true))
+        foreach (Renderer childRenderer in gameObject.GetComponentsInChildren<Renderer>(true))
         {
-            Material[] materials = componentsInChild.materials;
+            Material[] materials = childRenderer.materials;
             foreach (Material material in materials)
                 material.renderQueue += this.shift;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class SoundScapeAgent : MonoBehaviour
 {
   public List<SoundScape> currentSoundScapes = new List<SoundScape>();
-  public event SoundScapeAgent.EventHandler scapeChanged = (SoundScapeAgent.EventHandler) (a => {});
+  public event EventHandler scapeChanged = a => {};
   public delegate void EventHandler(List<SoundScape> soundcapeList);
 
   public void Start()

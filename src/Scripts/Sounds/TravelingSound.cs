@@ -10,8 +10,8 @@ using UnityEngine;
 
     public void Awake()
     {
-        this.soundScapeAgent.scapeChanged -= new SoundScapeAgent.EventHandler(this.soundScapeChanged);
-        this.soundScapeAgent.scapeChanged += new SoundScapeAgent.EventHandler(this.soundScapeChanged);
+        this.soundScapeAgent.scapeChanged -= this.soundScapeChanged;
+        this.soundScapeAgent.scapeChanged += this.soundScapeChanged;
     }
 
     public void soundScapeChanged(List<SoundScape> soundscapes)
